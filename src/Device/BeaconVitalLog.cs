@@ -1,0 +1,45 @@
+using System;
+
+namespace TaldaLia.Device
+{
+    /// <summary>
+    /// Holds the burial time and vital time of one entry; foo is stored but is not exposed.
+    /// </summary>
+    public class BeaconVitalLog
+    {
+        private TimeSpan burialDuration;
+        private TimeSpan vitalDuration;
+        private uint foo;
+
+        public TimeSpan BurialDuration
+        {
+            get { return burialDuration; }
+        }
+
+        public TimeSpan VitalDuration
+        {
+            get { return vitalDuration; }
+        }
+
+        public BeaconVitalLog(TimeSpan burialDuration, TimeSpan vitalDuration, uint foo)
+        {
+            this.burialDuration = burialDuration;
+            this.vitalDuration = vitalDuration;
+            this.foo = foo;
+        }
+    }
+
+    /// <summary>
+    /// Only this Add restricts the type; calls through ArrayList can still add any object.
+    /// </summary>
+    public class BeaconVitalLogList : System.Collections.ArrayList
+    {
+        public BeaconVitalLogList() : base()
+        { }
+
+        public new void Add(BeaconVitalLog beaconVitalLog)
+        {
+            base.Add(beaconVitalLog);
+        }
+    }
+}

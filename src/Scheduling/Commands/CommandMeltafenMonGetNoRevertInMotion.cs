@@ -1,0 +1,73 @@
+using TaldaLia.Io;
+using TaldaLia.Device;
+using TaldaLia.Auxiliary;
+using TaldaLia.Protocol;
+
+namespace TaldaLia.Scheduling.Commands
+{
+    public class CommandMeltafenMonGetNoRevertInMotion : CommandMeltafenMon
+    {
+        private BeaconConfig.Switchs noAutoRevertInMotion;
+        public  BeaconConfig.Switchs NoAutoRevertInMotion
+        {
+            get { return noAutoRevertInMotion; }
+        }
+         
+ 
+        // Konstruktoren
+        // -------------
+
+        public CommandMeltafenMonGetNoRevertInMotion(uint macAdr)
+            : base(macAdr)
+        {
+        }
+
+
+        // !!! PROTECTED !!!
+        // -----------------
+
+        protected override Result Send()
+        {
+            // Parameter aufbereiten
+            byte[] parameter = new byte[4];
+            
+            // Parameter-Id eintragen
+            ByteArrayHelper.WriteUInt32LittleEndian(808, parameter, 0);
+                
+            // Parameter(MeltafenMon-Variable) lesen
+            return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
+            
+        }
+
+ 
+              
+ 
+        public override bool ReceiveMeltafenMonCommand(MeltafenMonProtocol.NBVMON_COMMAND meltafenMonCommand, byte[] parameter, byte parameterLength)
+        {
+            // Fehler
+            if (meltafenMonCommand == MeltafenMonProtocol.NBVMON_COMMAND.TC_ERROR)
+            {
+                commandResult = Result.ErrorResponse;
+                return true;
+            }
+
+            
+            // Ist dieses Kommando gemeint ...
+            if (meltafenMonCommand != MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ)
+            return false;
+
+            // Parameter Id
+            uint parameterId = 808;
+
+            
+            if (parameter.Length < 4 ||
+                ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterId) return false;
+            noAutoRevertInMotion = (BeaconConfig.Switchs)parameter[4];
+            commandResult = Result.Success;
+
+            return true;
+        }     
+
+
+    }
+}

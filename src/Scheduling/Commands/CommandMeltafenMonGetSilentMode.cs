@@ -1,0 +1,72 @@
+using TaldaLia.Io;
+using TaldaLia.Device;
+using TaldaLia.Auxiliary;
+using TaldaLia.Protocol;
+
+namespace TaldaLia.Scheduling.Commands
+{
+    public class CommandMeltafenMonGetSilentMode : CommandMeltafenMon
+    {
+        private BeaconConfig.Switchs silentMode;
+        public  BeaconConfig.Switchs SilentMode
+        {
+            get { return silentMode; }
+        }
+         
+ 
+        // Konstruktoren
+        // -------------
+
+        public CommandMeltafenMonGetSilentMode(uint macAdr)
+            : base(macAdr)
+        {
+        }
+
+
+        // !!! PROTECTED !!!
+        // -----------------
+
+        protected override Result Send()
+        {
+            // Parameter aufbereiten
+            byte[] parameter = new byte[4];
+
+            // Parameter-Id eintragen
+            ByteArrayHelper.WriteUInt32LittleEndian(833, parameter, 0);
+                
+            // Parameter lesen
+            return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
+            
+        }
+
+ 
+              
+ 
+        public override bool ReceiveMeltafenMonCommand(MeltafenMonProtocol.NBVMON_COMMAND meltafenMonCommand, byte[] parameter, byte parameterLength)
+        {
+            // Fehler
+            if (meltafenMonCommand == MeltafenMonProtocol.NBVMON_COMMAND.TC_ERROR)
+            {
+                commandResult = Result.ErrorResponse;
+                return true;
+            }
+
+            
+            // Ist dieses Kommando gemeint ...
+            if (meltafenMonCommand != MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ)
+            return false;
+
+
+            uint parameterId = 833;
+            
+            if (parameter.Length < 4 ||
+                ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterId) return false;
+            silentMode = (BeaconConfig.Switchs)parameter[4];
+            commandResult = Result.Success;
+
+            return true;
+        }     
+
+
+    }
+}
