@@ -83,7 +83,7 @@ namespace TaldaLia.Control
                                 // Remove the old task before creating the new one, so each real
                                 // beacon keeps exactly one cyclic read task.
                                 beacon.TaskReadInformation = new TaskBeaconReadInformation(beacon,
-                                    0x00000002u | BeaconInformation.ValidFlags.Mode | BeaconInformation.ValidFlags.CompassState,
+                                    BeaconInformation.DataSelectionSetDynamic,
                                     0);
                                 // This 30 s is only a starting value. UpdateCyclicBeaconTasks
                                 // below rescales it for the current list size.
@@ -308,7 +308,7 @@ namespace TaldaLia.Control
             {
                 scheduler.Remove(beacon.TaskReadInformation);
                 beacon.TaskReadInformation = new TaskBeaconReadInformation(beacon,
-                    0x00000002u | BeaconInformation.ValidFlags.Mode | BeaconInformation.ValidFlags.CompassState,
+                    BeaconInformation.DataSelectionSetDynamic,
                     0);
                 beacon.TaskReadInformation.IntervalSpan = new TimeSpan(0, 0, 30);
                 scheduler.Add(beacon.TaskReadInformation);
@@ -393,7 +393,7 @@ namespace TaldaLia.Control
                 scheduler.Add(addedBeacon.TaskActivateWLink);
 
                 addedBeacon.TaskReadInformation = new TaskBeaconReadInformation(addedBeacon,
-                    0x00000002u | BeaconInformation.ValidFlags.SwVersion, 0xfffffff5);
+                    BeaconInformation.DataSelectionSetSearch, 0xfffffff5);
                 scheduler.Add(addedBeacon.TaskReadInformation);
             }
         }
@@ -457,7 +457,7 @@ namespace TaldaLia.Control
 
                     if (e.Result == Result.Success)
                     {
-                        if ((task.DataSelection & BeaconInformation.ValidFlags.Mode) != 0)
+                        if ((task.DataSelection & BeaconInformation.DataSelectionMode) != 0)
                         {
                             // In Shutdown, Unknown or Startup the cached configuration is
                             // discarded. It is read again once the mode is usable (see below).
@@ -474,13 +474,13 @@ namespace TaldaLia.Control
                         beacon.Information.Update(task.Information, task.DataSelection);
                         beacon.LastBeaconInfoUpdateTime = DateTime.Now;
                         
-                        if ((task.DataSelection & BeaconInformation.ValidFlags.CompassState) != 0)
+                        if ((task.DataSelection & BeaconInformation.DataSelectionCompassState) != 0)
                         {
                             beacon.RequiredUserActionUpdate(Beacon.RequiredUserActions.CalibrateCompass,
                                 (task.Information.CompassState == BeaconInformation.CompassStates.CalibrationStateInvalid));
                         }
 
-                        if ((task.DataSelection & BeaconInformation.ValidFlags.SelfTest) != 0)
+                        if ((task.DataSelection & BeaconInformation.DataSelectionSelftest) != 0)
                         {
                             beacon.RequiredUserActionUpdate(Beacon.RequiredUserActions.ReplaceBatteries,
                                 task.Information.SelfTestResult.IsBatteryEmpty());
@@ -495,13 +495,13 @@ namespace TaldaLia.Control
                             // The production warning needs the software version and two further
                             // validity bits. The model checks and the controller-chip check below
                             // add up: either one can set the warning.
-                            if (beacon.Information.IsValid(BeaconInformation.ValidFlags.SwVersion) &&
+                            if (beacon.Information.IsValid(BeaconInformation.DataSelectionSwVersion) &&
                                 beacon.Information.IsValid(0x00020000u) &&
                                 beacon.Information.IsValid(0x00040000u))
                             {
-                                if (beacon.Model == DeviceModel.CA3)
+                                if (beacon.Model == DeviceModel.Pulse)
                                 {
-                                    // For CA3 this means any firmware up to 3.20 except exactly
+                                    // For Pulse this means any firmware up to 3.20 except exactly
                                     // 3.20 build 820. For example, 3.20.819 and 2.5 warn, while
                                     // 3.20.820 and 3.21.0 do not. The build is only compared for
                                     // equality, so 3.20.900 also warns.
@@ -527,7 +527,7 @@ namespace TaldaLia.Control
 
                                 switch (beacon.Information.ControllerChip)
                                 {
-                                    case ControllerChip.Unknown:
+                                    case ControllerChip.Unkown:
                                     case ControllerChip.Nrf2510:
                                         // Unknown and Nrf2510 chips accept bootloader 2.x and
                                         // anything from 3.4 upward. For example, 1.x and 3.3 warn,
@@ -562,7 +562,7 @@ namespace TaldaLia.Control
 
                             // The dongle's golden device never gets the production warning,
                             // whatever its versions are.
-                            if (beacon.Information.IsValid(BeaconInformation.ValidFlags.SerialNb) &&
+                            if (beacon.Information.IsValid(BeaconInformation.DataSelectionSerialNumber) &&
                                 (ActiveDongle.Configuration.GoldenDeviceSerialNb == beacon.Information.SerialNumber))
                             {
                                 val = false;
@@ -577,7 +577,7 @@ namespace TaldaLia.Control
 
                         // The per-beacon W-Link task stops once a read that included the software
                         // version passes CheckActivateWlinkBroadcast.
-                        if (((task.DataSelection & BeaconInformation.ValidFlags.SwVersion) != 0) &&
+                        if (((task.DataSelection & BeaconInformation.DataSelectionSwVersion) != 0) &&
                             (beacon.TaskActivateWLink != null) &&
                             (Beacon.CheckActivateWlinkBroadcast(beacon.Model, beacon.Information.SwVersion)))
                         {
@@ -629,7 +629,7 @@ namespace TaldaLia.Control
 
                     // A switch to configured mode sets RestartSettings and drops the configuration
                     // whether or not the write succeeded.
-                    if ((task.DataSelection & BeaconInformation.ValidFlags.SwitchToConfigured) != 0)
+                    if ((task.DataSelection & BeaconInformation.DataSelectionSwitchToConfigured) != 0)
                     {
                         beacon.RequiredUserActionUpdate(Beacon.RequiredUserActions.RestartSettings, true);
                         beacon.Configuration = null;
@@ -695,7 +695,7 @@ namespace TaldaLia.Control
                         beacon.LastBeaconInfoUpdateTime = DateTime.Now;
                         beacon.LastActivity = Beacon.LastActivities.WriteConfigurationSuccess;
 
-                        if ((task.DataSelection & (uint)(DongleConfig.DataSelectionBits.NormalMode | DongleConfig.DataSelectionBits.SentMode)) != 0)
+                        if ((task.DataSelection & (DongleConfig.DataSelectionNormalMode | DongleConfig.DataSelectionSentMode)) != 0)
                         {
                             beacon.RequiredUserActionUpdate(Beacon.RequiredUserActions.RestartSettings, true);
                         }
@@ -939,7 +939,7 @@ namespace TaldaLia.Control
                     if (activeDongle.Configuration.WlinkMac != regionDongle)
                     {
                         activeDongle.Configuration.WlinkMac = regionDongle;
-                        dataSelection |= (uint)DongleConfig.DataSelectionBits.WlinkMac;
+                        dataSelection |= DongleConfig.DataSelectionWLinkMac;
                     }
 
                     // The channel is only enforced while the region is EU. Other regions keep
@@ -947,19 +947,19 @@ namespace TaldaLia.Control
                     if ((regionDongle == DongleConfig.WlinkMacs.RegionEu) && (activeDongle.Configuration.WlinkChannel != channel))
                     {
                         activeDongle.Configuration.WlinkChannel = channel;
-                        dataSelection |= (uint)DongleConfig.DataSelectionBits.WlinkChannel;
+                        dataSelection |= DongleConfig.DataSelectionWLinkChannel;
                     }
 
                     if (activeDongle.Configuration.WlinkPower != power)
                     {
                         activeDongle.Configuration.WlinkPower = power;
-                        dataSelection |= (uint)DongleConfig.DataSelectionBits.WlinkPower;
+                        dataSelection |= DongleConfig.DataSelectionWLinkPower;
                     }
 
                     if (activeDongle.Configuration.Mode != mode)
                     {
                         activeDongle.Configuration.Mode = mode;
-                        dataSelection |= (uint)DongleConfig.DataSelectionBits.Mode;
+                        dataSelection |= DongleConfig.DataSelectionMode;
                     }
 
                     WriteDongleConfiguration(activeDongle.Configuration, dataSelection);
@@ -975,7 +975,7 @@ namespace TaldaLia.Control
 
                 // A successful region (MAC) change clears the beacon list and restarts the
                 // broadcast W-Link task now. StartTime is kept in UTC here and elsewhere.
-                if ((e.Result == Result.Success) && ((task.DataSelection & (uint)DongleConfig.DataSelectionBits.WlinkMac) != 0))
+                if ((e.Result == Result.Success) && ((task.DataSelection & DongleConfig.DataSelectionWLinkMac) != 0))
                 {
                     activeBeaconList.Clear();
                     taskActivateWLinkBroadcast.StartTime = DateTime.UtcNow;
@@ -1004,10 +1004,10 @@ namespace TaldaLia.Control
         /// </summary>
         private void CheckUserActionUpdateFirmware(Beacon beacon)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ValidFlags.SwVersion))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionSwVersion))
             {
                 beacon.RequiredUserActionUpdate(Beacon.RequiredUserActions.UpdateFirmware,
-                        (!beacon.Information.IsValid(BeaconInformation.ValidFlags.SerialNb) || (ActiveDongle.Configuration.GoldenDeviceSerialNb != beacon.Information.SerialNumber)) &&
+                        (!beacon.Information.IsValid(BeaconInformation.DataSelectionSerialNumber) || (ActiveDongle.Configuration.GoldenDeviceSerialNb != beacon.Information.SerialNumber)) &&
                         (Beacon.CheckOutdated(beacon.Model, beacon.Information.SwVersion)));
 
             }
@@ -1096,7 +1096,7 @@ namespace TaldaLia.Control
         private void OnReceiveMeltafenMonCommandHandler(uint timeStamp, uint macAddr, MeltafenMonProtocol.NBVMON_COMMAND command, byte[] parameter, byte parameterLength)
         {
             // A reset reported for MAC 0 is treated as a dongle reset.
-            if ((macAddr == 0) && (command == MeltafenMonProtocol.NBVMON_COMMAND.NBVMON_RESET))
+            if ((macAddr == 0) && (command == MeltafenMonProtocol.NBVMON_COMMAND.TC_RESET))
             {
                 FatalError(FatalErrors.DongleReset);
             }

@@ -680,7 +680,8 @@ namespace TaldaLia.Device
             PictureDownloadFailed,
             UpdateSuccess,
             UpdateFailed,
-            Nothing
+            Nothing,
+            Unknown
         }
 
         /* NOTE: This order actually matters, as required user actions are

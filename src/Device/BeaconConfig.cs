@@ -1490,7 +1490,7 @@ namespace TaldaLia.Device
                                                     // validates the result next.
                                                     Image autoStartPicture = Image.FromStream(imageStream, false, false);
                                                     BeaconPicture autoStartPictureBeacon = new BeaconPicture(autoStartPicture);
-                                                    if (autoStartPictureBeacon.Status == BeaconPicture.ValidationResult.Ok)
+                                                    if (autoStartPictureBeacon.Status == BeaconPicture.Stati.Valid)
                                                     {
                                                         autoConfiguration.Picture = autoStartPictureBeacon;
                                                     }

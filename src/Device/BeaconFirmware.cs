@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using TaldaLia.Auxiliary;
-using TaldaLia.HLD;
 using System.Collections;
-using TaldaLia.DatabaseRWStructures;
 
 namespace TaldaLia.Device
 {

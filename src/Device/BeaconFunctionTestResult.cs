@@ -365,11 +365,11 @@ namespace TaldaLia.Device
         {
             set
             {
-                // value must not be null. RevertTimes.None sets the warning flag, which the Pulse
+                // value must not be null. RevertTimes.Off sets the warning flag, which the Pulse
                 // settings block prints in red.
                 beaconConfiguration = value.ToString( true, true, true );
                 beaconWarningRtOff = false;
-                if( value.RevertTime == RevertTimes.None )
+                if( value.RevertTime == BeaconConfig.RevertTimes.Off )
                 {
                     beaconWarningRtOff = true;
                 }

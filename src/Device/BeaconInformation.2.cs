@@ -59,6 +59,8 @@ namespace TaldaLia.Device
         public const uint DataSelectionBootloaderVersion = 0x00020000;
         public const uint DataSelectionControllerChip = 0x00040000;
         public const uint DataSelectionBatteryType = 0x00080000;
+        // Not a field: a write selection only (MeltafenControl), sent by no command.
+        public const uint DataSelectionSwitchToConfigured = 0x00100000;
 
         // Die "Set-Masken" müssen angepasst werden, wenn neue Felder dazu kommen!!
         public const uint DataSelectionSetSearch = DataSelectionBattery | DataSelectionSwVersion;

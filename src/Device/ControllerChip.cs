@@ -1,13 +1,14 @@
 namespace TaldaLia.Device
 {
 	/// <summary>
-	/// Unknown comes last, after the known chips; the spelling is used as it stands.
+	/// Unknown comes after the ARM chips; the spelling is used as it stands. The Nrf members follow
+	/// it; CommandMeltafenMonGetControllerChip never yields them.
 	/// </summary>
-	public enum ControllerChip { ARM_A = 0, ARM_B = 1, ARM_C = 2, ARM_D = 3, Unkown = 4 }
+	public enum ControllerChip { ARM_A = 0, ARM_B = 1, ARM_C = 2, ARM_D = 3, Unkown = 4, Nrf2510 = 5, Nrf2550 = 6, Nrf2555 = 7 }
 
 	public enum BatteryType { Alkaline = 0, Lithium = 1, Unknown = 2 }
 
-	public enum DeviceModel { Pulse = 0, Element = 1, Unknown = 2 }
+	public enum DeviceModel { Pulse = 0, Element = 1, Unknown = 2, ModelB = 3, ModelS = 4 }
 
 	/// <summary>
 	/// Init lies outside the 0..2 range of the other values.

@@ -42,7 +42,13 @@ namespace TaldaLia.Device
             ProductionTestSystem = 0xab12652c,
             DevelopmentDongle = 0x35a61f09,
             DevelopmentTestSystem = 0x734fa612,
-            LicenceUnknown = 0xdeadbeef
+            LicenceUnknown = 0xdeadbeef,
+            // Licence-file levels (LicenseFromLicFile). No dongle reports them and no case below
+            // names them, so they are denied everywhere.
+            Development,
+            Organization,
+            OrganizationPlus,
+            Service
         }
 
         /// <summary>
@@ -142,6 +148,12 @@ namespace TaldaLia.Device
         }
 
         public DeviceType Type { get; set; }
+
+        /// <summary>
+        /// The level of a validated licence file. It stays LicenceUnknown: no licence file can be
+        /// validated in this build.
+        /// </summary>
+        public LicenceTypes LicenseFromLicFile { get; } = LicenceTypes.LicenceUnknown;
 
         public LicenceTypes Licence
         {

@@ -12,7 +12,7 @@ namespace TaldaLia.Device
         /// enum.
         /// </summary>
         public enum WlinkChannels : int { RegionEuNormal = 6, RegionUsUpdate = 468 }
-        public enum WlinkMacs : int { RegionEu = 0, RegionUs = 1 }
+        public enum WlinkMacs : int { RegionEu = 0, RegionUs = 1, MonoRegion }
 
         #endregion
 
@@ -67,6 +67,10 @@ namespace TaldaLia.Device
         public const uint DataSelectionWLinkMac = 0x00000004;
         public const uint DataSelectionWLinkChannel = 0x00000008;
         public const uint DataSelectionGoldenDeviceSerialNb = 0x00000010;
+        // Tested against a beacon write-configuration selection (MeltafenControl), so they take the top
+        // bits, free here and in BeaconConfig. No command sends them.
+        public const uint DataSelectionNormalMode = 0x40000000;
+        public const uint DataSelectionSentMode = 0x80000000;
         /// <summary>
         /// All bits set selects every field, including any later ones.
         /// </summary>

@@ -45,6 +45,10 @@ namespace TaldaLia.Properties
 
         internal static Bitmap background { get { return GetBitmap("background"); } }
 
+        internal static Bitmap ModelB_frontal_small { get { return GetBitmap("ModelB_frontal_small"); } }
+
+        internal static Bitmap ModelS_frontal_small { get { return GetBitmap("ModelS_frontal_small"); } }
+
         internal static Bitmap Book_StackOfReportsHS { get { return GetBitmap("Book_StackOfReportsHS"); } }
 
         internal static Bitmap BreakpointHS { get { return GetBitmap("BreakpointHS"); } }
@@ -74,6 +78,8 @@ namespace TaldaLia.Properties
         internal static Bitmap Import_small1 { get { return GetBitmap("Import_small1"); } }
 
         internal static Bitmap info_icon { get { return GetBitmap("info_icon"); } }
+
+        internal static Bitmap Info_Simple_bw_svg { get { return GetBitmap("Info_Simple_bw_svg"); } }
 
         internal static Bitmap InsertPictureHS { get { return GetBitmap("InsertPictureHS"); } }
 

@@ -30,7 +30,7 @@ namespace TaldaLia.Protocol
         const byte LRC_SIZE = 1;
 
         public const uint MacAddressDongle = 0x00000000;
-        public const uint MacAddressTester = 0xaf9d556f;
+        public const uint MacAddressTester = 0xAFAFAFAF;
         public const uint MacAddressBroadcast = 0xffffffff;
 
         public delegate void ReceiveMeltafenMonCommandDelegate(uint timeStamp, uint macAddr, NBVMON_COMMAND command, byte[] parameter, byte parameterLength);
@@ -310,6 +310,8 @@ namespace TaldaLia.Protocol
 
             DONGLE_SETTINGS_DONGLE_TYPE = 0x0A00,
             DONGLE_SETTINGS_GOLDEN_DEVICE = 0x0A01,
+
+            COMPASS_STATE,    // no id is given anywhere in the code (README): numbered on from the member above, 0x0A02
 
         };
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using TaldaLia.Control;
 using TaldaLia.Device;
-using IniFiles;
 
 namespace TaldaLia.UserInterface
 {

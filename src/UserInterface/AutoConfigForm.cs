@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.IO;
-using AutoUpdaterDotNET;
 using TaldaLia.Control;
 using TaldaLia.Scheduling.Tasks;
 using TaldaLia.Scheduling;
 using TaldaLia.Device;
-using TaldaLia.UltraSound;
 
 
 #pragma warning disable 1591

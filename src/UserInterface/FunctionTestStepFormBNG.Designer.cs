@@ -877,7 +877,7 @@ namespace TaldaLia.UserInterface
       }
 
       if (e.Task.GetType() == typeof(TaskBeaconFunctionTestBNG)) {
-        if ((e.Result != Result.Ok) && (e.Result != Result.ErrorAbort)) {
+        if ((e.Result != Result.Success) && (e.Result != Result.ErrorAbort)) {
           beaconFunctionTestResult.TestOverAllResult = BeaconFunctionTestResult.TestResults.Aborted;
           MessageBox.Show(ml.ml_string(295, "An error occured. The test is aborted."), ml.ml_string(128, "Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
           Close();

@@ -1178,7 +1178,7 @@ namespace TaldaLia.UserInterface
                 {
                     // ErrorAbort is not treated as an error: a Skip aborts the running part on
                     // purpose, and the wizard must continue after it.
-                    if ((e.Result != Result.OK) && (e.Result != Result.ErrorAbort))
+                    if ((e.Result != Result.Success) && (e.Result != Result.ErrorAbort))
                     {
                         this.beaconFunctionTestResult.TestOverAllResult = BeaconFunctionTestResult.TestResults.Aborted;
 

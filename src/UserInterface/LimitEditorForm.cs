@@ -211,15 +211,15 @@ namespace TaldaLia.UserInterface
 			textBoxBatteriesMin.Text = set.BatteriesValueMin.ToString();
 			textBoxBatteriesMax.Text = set.BatteriesValueMax.ToString();
 
-			foreach (Control c in this.Controls)
+			foreach (System.Windows.Forms.Control c in this.Controls)
 			{
 				if (c is Panel)
 				{
-					foreach (Control c2 in ((Panel)c).Controls)
+					foreach (System.Windows.Forms.Control c2 in ((Panel)c).Controls)
 					{
 						if (c2 is Panel)
 						{
-							foreach (Control c3 in ((Panel)c2).Controls)
+							foreach (System.Windows.Forms.Control c3 in ((Panel)c2).Controls)
 							{
 								if (c3 is TextBox)
 								{

@@ -118,7 +118,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the self test result should be inserted in (e.g. 3)</param>
         public void SetSelftest(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidSelfTest))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionSelftest))
             {
                 this.SubItems[column].Text = beacon.Information.SelfTestResultString;
                 // Black is set explicitly for a pass so a cell that was red from an earlier failed
@@ -146,7 +146,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the battery level should be inserted in (e.g. 4)</param>
         public void SetBattery(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidBatteryLevel))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionBattery))
             {
                 // Example: a level of 85 is shown as "85%".
                 this.SubItems[column].Text = beacon.Information.BatteryLevel.ToString() + "%";
@@ -163,7 +163,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the battery type should be inserted in (e.g. 4)</param>
         public void SetBatteryType(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidBatteryType))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionBatteryType))
             {
                 switch (beacon.Information.BatteryType)
                 {
@@ -252,26 +252,26 @@ namespace TaldaLia.UserInterface
                     this.SubItems[column].ForeColor = Color.Red;
                     break;
                 case Beacon.RequiredUserActions.UpdateFirmware:
-                    // The three NewModelK branches must stay in ascending version order (3.00,
+                    // The three Pulse branches must stay in ascending version order (3.00,
                     // 3.20, 4.00). Each one names the first intermediate target the device is
                     // below, so a device below 3.00 is told 3.00 and not 4.00. If the order were
                     // swapped, the stepwise path would be skipped.
-                    if (this.beacon.Model == BeaconInformation.Models.NewModelK &&
-                        this.beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidSwVersion) &&
+                    if (this.beacon.Model == DeviceModel.Pulse &&
+                        this.beacon.Information.IsValid(BeaconInformation.DataSelectionSwVersion) &&
                         !this.beacon.Information.SwVersion.Check(3, 0))
                     {
                         // show different message for devices below this sw version: They have to update first to K3.00, then to the minimim version
                         this.SubItems[column].Text = string.Format(ml.ml_string(865, "Update Firmware (to {0})"), "3.00");
                     }
-                    else if (this.beacon.Model == BeaconInformation.Models.NewModelK &&
-                             this.beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidSwVersion) &&
+                    else if (this.beacon.Model == DeviceModel.Pulse &&
+                             this.beacon.Information.IsValid(BeaconInformation.DataSelectionSwVersion) &&
                              !this.beacon.Information.SwVersion.Check(3, 20))
                     {
                         // show different message for devices below this sw version: They have to update first to K3.20, then to the minimim version
                         this.SubItems[column].Text = string.Format(ml.ml_string(865, "Update Firmware (to {0})"), "3.20");
                     }
-                    else if (this.beacon.Model == BeaconInformation.Models.NewModelK &&
-                             this.beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidSwVersion) &&
+                    else if (this.beacon.Model == DeviceModel.Pulse &&
+                             this.beacon.Information.IsValid(BeaconInformation.DataSelectionSwVersion) &&
                              !this.beacon.Information.SwVersion.Check(4, 00))
                     {
                         // show different message for devices below this sw version: They have to update first to K4.00, then to the minimim version
@@ -279,8 +279,8 @@ namespace TaldaLia.UserInterface
                     }
                     else
                     {
-                        // Reached for every other model, for NewModelK at or above 4.00, and also
-                        // for NewModelK when the sw version was not read; in that case the
+                        // Reached for every other model, for Pulse at or above 4.00, and also
+                        // for Pulse when the sw version was not read; in that case the
                         // intermediate steps cannot be judged.
                         this.SubItems[column].Text = string.Format(ml.ml_string(727, "Update Firmware (at least {0})"),
                             Beacon.GetRequiredOutdatedFirmware(beacon.Model));
@@ -346,7 +346,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the bootloader version should be inserted in</param>
         public void SetBootloaderVersion(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidBootloaderVersion))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionBootloaderVersion))
             {
                 this.SubItems[column].Text = beacon.Information.BootloaderVersion.ToString();
             }
@@ -362,7 +362,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the controller chip should be inserted in</param>
         public void SetControllerChip(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidControllerChip))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionControllerChip))
             {
                 this.SubItems[column].Text = BeaconInformation.BuildControllerInfo(beacon.Information.ControllerChip);
             }
@@ -380,7 +380,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the sw version should be inserted in (e.g. 12)</param>
         public void SetSwVersion(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidSwVersion))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionSwVersion))
             {
                 // The dongle's licence decides whether build details are shown after the version.
                 if (this.dongle.LicenceCheckShowBuildInfo)
@@ -404,7 +404,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the hw version should be inserted in (e.g. 13)</param>
         public void SetHwVersion(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidHwVersion))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionHwVersion))
             {
                 this.SubItems[column].Text = beacon.Information.HwVersion.ToString();
             }
@@ -421,7 +421,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the warranty date should be inserted in (e.g. 14)</param>
         public void SetWarranty(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidWarrantyDate))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionWarrantyDate))
             {
                 this.SubItems[column].Text = beacon.Information.WarrantyDate.ToShortDateString();
             }
@@ -437,7 +437,7 @@ namespace TaldaLia.UserInterface
         /// <param name="column">Column the service date should be inserted in (e.g. 15)</param>
         public void SetService(int column)
         {
-            if (beacon.Information.IsValid(BeaconInformation.ReadingResults.ValidNextServiceDate))
+            if (beacon.Information.IsValid(BeaconInformation.DataSelectionNextServiceDate))
             {
                 this.SubItems[column].Text = beacon.Information.NextServiceDate.ToShortDateString();
 

@@ -195,7 +195,7 @@ namespace TaldaLia.UserInterface
             }
 
             // Check if the file has correct format
-            BeaconPicture.Stati pictureStatus = BeaconPicture.Stati.CorrectSize;
+            BeaconPicture.Stati pictureStatus = BeaconPicture.Stati.Valid;
             // The file is reloaded from disk rather than taken from the preview, so the conversion
             // sees the file as it is now. Any exception is reported as ConversionFailed.
             try
@@ -212,9 +212,9 @@ namespace TaldaLia.UserInterface
             }
             pictureBoxPreview.Invalidate();
 
-            // Only CorrectSize proceeds. A status without a matching message below still aborts,
+            // Only Valid proceeds. A status without a matching message below still aborts,
             // just silently.
-            if (pictureStatus != BeaconPicture.Stati.CorrectSize)
+            if (pictureStatus != BeaconPicture.Stati.Valid)
             {
                 // Show error message
                 if (pictureStatus == BeaconPicture.Stati.SizeInvalid)

@@ -152,13 +152,13 @@ namespace TaldaLia.UserInterface
             picBoxBarryType.Hide();
             break;
 
-          case DeviceModel.BarryvoxB:
-            picBoxBarryType.Image = Resources.barryvoxB_frontal_small;
+          case DeviceModel.ModelB:
+            picBoxBarryType.Image = Resources.ModelB_frontal_small;
             picBoxBarryType.Show();
             break;
 
-          case DeviceModel.BarryvoxS:
-            picBoxBarryType.Image = Resources.barryvoxS_frontal_small;
+          case DeviceModel.ModelS:
+            picBoxBarryType.Image = Resources.ModelS_frontal_small;
             picBoxBarryType.Show();
             break;
         }

@@ -343,12 +343,17 @@ namespace TaldaLia.UserInterface
             // Pfad auf illegale Zeichen überprüfen
             filename = System.Text.RegularExpressions.Regex.Replace(filename, "[?:\\/*\"<>|]", "");
 
+            // PDFsharp 6 looks for fonts only where told: Windows fonts under Windows, else DejaVu Sans.
+            PdfSharp.Fonts.GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+            if (PdfSharp.Fonts.GlobalFontSettings.FallbackFontResolver == null)
+                PdfSharp.Fonts.GlobalFontSettings.FallbackFontResolver = new PdfFontResolver();
+
             // PDF initialisieren
             PdfSharp.Pdf.PdfDocument document = new PdfSharp.Pdf.PdfDocument();
             // Meta
             document.Info.Title = MultiLang.ml.ml_string(715, "Firmware Update") + " - " + MultiLang.ml.ml_string(245, "Created") + " " + DateTimeHelper.DateToLocalString(dt) + " " + dt.ToShortTimeString();
 
-            // Fonts are not embedded, so the viewing system must supply them. Unicode encoding
+            // PDFsharp 6 treats None as Automatic and embeds a font subset. Unicode encoding
             // lets Japanese text render with Arial Unicode MS.
             PdfSharp.Drawing.XPdfFontOptions pdfFontOption =
                     new PdfSharp.Drawing.XPdfFontOptions(PdfSharp.Pdf.PdfFontEncoding.Unicode, PdfSharp.Pdf.PdfFontEmbedding.None);
@@ -371,13 +376,13 @@ namespace TaldaLia.UserInterface
             {
                 fontname = "Arial";
             }
-            PdfSharp.Drawing.XFont fontTitle = new PdfSharp.Drawing.XFont(fontname, 20, PdfSharp.Drawing.XFontStyle.BoldItalic, pdfFontOption);
-            PdfSharp.Drawing.XFont fontTitleB = new PdfSharp.Drawing.XFont(fontname, 20, PdfSharp.Drawing.XFontStyle.Bold, pdfFontOption);
-            PdfSharp.Drawing.XFont fontTopic = new PdfSharp.Drawing.XFont(fontname, 16, PdfSharp.Drawing.XFontStyle.Regular, pdfFontOption);
-            PdfSharp.Drawing.XFont fontHeader = new PdfSharp.Drawing.XFont(fontname, 12, PdfSharp.Drawing.XFontStyle.Bold, pdfFontOption);
-            PdfSharp.Drawing.XFont fontText = new PdfSharp.Drawing.XFont(fontname, 10, PdfSharp.Drawing.XFontStyle.Regular, pdfFontOption);
-            PdfSharp.Drawing.XFont fontLegend = new PdfSharp.Drawing.XFont(fontname, 9, PdfSharp.Drawing.XFontStyle.Regular, pdfFontOption);
-            PdfSharp.Drawing.XFont fontInfo = new PdfSharp.Drawing.XFont(fontname, 18, PdfSharp.Drawing.XFontStyle.Regular, pdfFontOption);
+            PdfSharp.Drawing.XFont fontTitle = new PdfSharp.Drawing.XFont(fontname, 20, PdfSharp.Drawing.XFontStyleEx.BoldItalic, pdfFontOption);
+            PdfSharp.Drawing.XFont fontTitleB = new PdfSharp.Drawing.XFont(fontname, 20, PdfSharp.Drawing.XFontStyleEx.Bold, pdfFontOption);
+            PdfSharp.Drawing.XFont fontTopic = new PdfSharp.Drawing.XFont(fontname, 16, PdfSharp.Drawing.XFontStyleEx.Regular, pdfFontOption);
+            PdfSharp.Drawing.XFont fontHeader = new PdfSharp.Drawing.XFont(fontname, 12, PdfSharp.Drawing.XFontStyleEx.Bold, pdfFontOption);
+            PdfSharp.Drawing.XFont fontText = new PdfSharp.Drawing.XFont(fontname, 10, PdfSharp.Drawing.XFontStyleEx.Regular, pdfFontOption);
+            PdfSharp.Drawing.XFont fontLegend = new PdfSharp.Drawing.XFont(fontname, 9, PdfSharp.Drawing.XFontStyleEx.Regular, pdfFontOption);
+            PdfSharp.Drawing.XFont fontInfo = new PdfSharp.Drawing.XFont(fontname, 18, PdfSharp.Drawing.XFontStyleEx.Regular, pdfFontOption);
 
             // Bilder
             PdfSharp.Drawing.XImage prilanoLogo = PdfSharp.Drawing.XImage.FromFile(folderpath + "zennebex_logo_new.png");
@@ -480,7 +485,7 @@ namespace TaldaLia.UserInterface
                 graphics.DrawString(MultiLang.ml.ml_string(77, "Settings"), fontHeader, PdfSharp.Drawing.XBrushes.Black, new PdfSharp.Drawing.XRect(40, 40 + pos * 23, page.Width, page.Height), PdfSharp.Drawing.XStringFormats.TopLeft); pos++;
                 tf.DrawString(beacon.Configuration.ToString(true, true, false), fontText, PdfSharp.Drawing.XBrushes.Black, new PdfSharp.Drawing.XRect(40, 40 + pos * 23, page.Width - 80, page.Height), PdfSharp.Drawing.XStringFormats.TopLeft);
 
-                if (beacon.Configuration.RevertTime == Device.DongleConfig.EmitenceTimes.OffAlways)
+                if (beacon.Configuration.RevertTime == Device.BeaconConfig.RevertTimes.Off)
                 {
                     pos += 2;
                     graphics.DrawString(MultiLang.ml.ml_string(791, "Warning: \"Auto-revert to SEND\" is disabled!"),
@@ -519,7 +524,7 @@ namespace TaldaLia.UserInterface
 
             string activateText = MultiLang.ml.ml_string(730, "Register your Prilano") + "® " + MultiLang.ml.ml_string(887, "on product.example");
             string activateText2 = "vendor.example";
-            PdfSharp.Drawing.XFont fontActivate = new PdfSharp.Drawing.XFont("Arial", 14, PdfSharp.Drawing.XFontStyle.Bold, pdfFontOption);
+            PdfSharp.Drawing.XFont fontActivate = new PdfSharp.Drawing.XFont("Arial", 14, PdfSharp.Drawing.XFontStyleEx.Bold, pdfFontOption);
             // The registration line sits 43 points above the page bottom. It is split into the
             // left two thirds and a right-aligned right third that stops 30 points from the edge.
             PdfSharp.Drawing.XRect rect2 = new PdfSharp.Drawing.XRect( 40, page.Height - 23 - 20, 2 * page.Width / 3, page.Height);

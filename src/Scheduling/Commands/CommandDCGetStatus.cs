@@ -81,7 +81,7 @@ namespace TaldaLia.Scheduling.Commands
 
         public override bool ReceiveDcCommand(DongleCommandProtocol.DC_COMMAND dcCommand, byte[] parameter, byte parameterLength)
         {
-            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_NACK)
+            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_ERROR)
             {
                 commandResult = Result.ErrorResponse;
                 return true;
@@ -111,7 +111,7 @@ namespace TaldaLia.Scheduling.Commands
                 receivedChannel = true;
             }
 
-            // The command completes only after all four messages have arrived. A DC_NACK ends it
+            // The command completes only after all four messages have arrived. A DC_ERROR ends it
             // earlier with ErrorResponse.
             if (receivedMode && receivedPower && receivedMac && receivedChannel)
             {

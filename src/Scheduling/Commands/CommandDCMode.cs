@@ -4,7 +4,7 @@ using TaldaLia.Device;
 namespace TaldaLia.Scheduling.Commands
 {
     /// <summary>
-    /// Sets the dongle mode and waits for the DC_MODE echo. DC_NACK gives ErrorResponse; any other
+    /// Sets the dongle mode and waits for the DC_MODE echo. DC_ERROR gives ErrorResponse; any other
     /// DC message is ignored.
     /// </summary>
     public class CommandDCMode : CommandDC
@@ -36,7 +36,7 @@ namespace TaldaLia.Scheduling.Commands
 
         public override bool ReceiveDcCommand(DongleCommandProtocol.DC_COMMAND dcCommand, byte[] parameter, byte parameterLength)
         {
-            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_NACK)
+            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_ERROR)
             {
                 commandResult = Result.ErrorResponse;
                 return true;

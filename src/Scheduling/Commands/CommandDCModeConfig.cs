@@ -4,7 +4,7 @@ using TaldaLia.Device;
 namespace TaldaLia.Scheduling.Commands
 {
     /// <summary>
-    /// Sends the mode configuration and completes on a DC_MELTAFEN_MODE_CONFIG reply or on DC_NACK.
+    /// Sends the mode configuration and completes on a DC_MELTAFEN_MODE_CONFIG reply or on DC_ERROR.
     /// Other DC messages leave it waiting.
     /// </summary>
     public class CommandDCModeConfig : CommandDC
@@ -36,7 +36,7 @@ namespace TaldaLia.Scheduling.Commands
 
         public override bool ReceiveDcCommand(DongleCommandProtocol.DC_COMMAND dcCommand, byte[] parameter, byte parameterLength)
         {
-            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_NACK)
+            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_ERROR)
             {
                 commandResult = Result.ErrorResponse;
                 return true;

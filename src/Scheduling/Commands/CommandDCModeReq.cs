@@ -40,7 +40,7 @@ namespace TaldaLia.Scheduling.Commands
 
         public override bool ReceiveDcCommand(DongleCommandProtocol.DC_COMMAND dcCommand, byte[] parameter, byte parameterLength)
         {
-            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_NACK)
+            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_ERROR)
             {
                 commandResult = Result.ErrorResponse;
                 return true;

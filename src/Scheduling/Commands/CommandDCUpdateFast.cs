@@ -4,7 +4,7 @@ using TaldaLia.Device;
 namespace TaldaLia.Scheduling.Commands
 {
     /// <summary>
-    /// Sends the fast mode and waits for the DC_UPDATE_FAST echo. DC_NACK yields ErrorResponse;
+    /// Sends the fast mode and waits for the DC_UPDATE_FAST echo. DC_ERROR yields ErrorResponse;
     /// other DC messages are ignored.
     /// </summary>
     public class CommandDCUpdateFast : CommandDC
@@ -36,7 +36,7 @@ namespace TaldaLia.Scheduling.Commands
 
         public override bool ReceiveDcCommand(DongleCommandProtocol.DC_COMMAND dcCommand, byte[] parameter, byte parameterLength)
         {
-            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_NACK)
+            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_ERROR)
             {
                 commandResult = Result.ErrorResponse;
                 return true;

@@ -5,7 +5,7 @@ using TaldaLia.Auxiliary;
 namespace TaldaLia.Scheduling.Commands
 {
     /// <summary>
-    /// Sets the radio channel and completes on a DC_WLINK_CHANNEL reply or on DC_NACK.
+    /// Sets the radio channel and completes on a DC_WLINK_CHANNEL reply or on DC_ERROR.
     /// </summary>
     public class CommandDCWlinkChannel : CommandDC
     {
@@ -35,7 +35,7 @@ namespace TaldaLia.Scheduling.Commands
 
         public override bool ReceiveDcCommand(DongleCommandProtocol.DC_COMMAND dcCommand, byte[] parameter, byte parameterLength)
         {
-            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_NACK)
+            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_ERROR)
             {
                 commandResult = Result.ErrorResponse;
                 return true;

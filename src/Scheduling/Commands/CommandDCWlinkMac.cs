@@ -4,7 +4,7 @@ using TaldaLia.Device;
 namespace TaldaLia.Scheduling.Commands
 {
     /// <summary>
-    /// Selects the radio MAC setting and completes on a DC_WLINK_MAC reply or on DC_NACK.
+    /// Selects the radio MAC setting and completes on a DC_WLINK_MAC reply or on DC_ERROR.
     /// </summary>
     public class CommandDCWlinkMac : CommandDC
     {
@@ -33,7 +33,7 @@ namespace TaldaLia.Scheduling.Commands
 
         public override bool ReceiveDcCommand(DongleCommandProtocol.DC_COMMAND dcCommand, byte[] parameter, byte parameterLength)
         {
-            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_NACK)
+            if (dcCommand == DongleCommandProtocol.DC_COMMAND.DC_ERROR)
             {
                 commandResult = Result.ErrorResponse;
                 return true;

@@ -1,5 +1,5 @@
 using TaldaLia.Auxiliary;
-using TaldaLia.Device.BeaconConfig;
+using static TaldaLia.Device.BeaconConfig;
 using TaldaLia.Protocol;
 
 namespace TaldaLia.Scheduling.Commands
@@ -30,7 +30,7 @@ namespace TaldaLia.Scheduling.Commands
         protected override Result Send()
         {
             byte[] parameter = new byte[4];
-            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DARK_MODE_ENABLE, parameter, 0);
+            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.DARK_MODE_B, parameter, 0);
 
             return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
         }
@@ -50,7 +50,7 @@ namespace TaldaLia.Scheduling.Commands
 
                 case MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ:
 
-                    uint parameterItem = (uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DARK_MODE_ENABLE;
+                    uint parameterItem = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.DARK_MODE_B;
 
                     /* check received parameter */
                     if ((parameter.Length < 4) || (ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterItem))

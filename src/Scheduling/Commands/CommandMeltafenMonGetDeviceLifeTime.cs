@@ -31,7 +31,7 @@ namespace TaldaLia.Scheduling.Commands
         protected override Result Send()
         {
             byte[] parameter = new byte[4];
-            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DEVICE_LIFETIME, parameter, 0);
+            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.CTLTOP_PARAMETERS_DEVICE_LIFE_TIME, parameter, 0);
 
             return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
         }
@@ -51,7 +51,7 @@ namespace TaldaLia.Scheduling.Commands
 
                 case MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ:
 
-                    uint parameterItem = (uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DEVICE_LIFETIME;
+                    uint parameterItem = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.CTLTOP_PARAMETERS_DEVICE_LIFE_TIME;
 
                     /* check received parameter */
                     if ((parameter.Length < 4) || (ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterItem))

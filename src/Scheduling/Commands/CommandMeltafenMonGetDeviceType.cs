@@ -23,7 +23,7 @@ namespace TaldaLia.Scheduling.Commands
         protected override Result Send()
         {
             byte[] parameter = new byte[4];
-            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DEVICE_TYPE, parameter, 0);
+            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.DEVICE_TYPE, parameter, 0);
 
             return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
         }
@@ -43,7 +43,7 @@ namespace TaldaLia.Scheduling.Commands
 
                 case MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ:
 
-                    uint parameterItem = (uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DEVICE_TYPE;
+                    uint parameterItem = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.DEVICE_TYPE;
 
                     /* check received parameter */
                     if ((parameter.Length < 4) || (ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterItem))

@@ -1,5 +1,5 @@
 using TaldaLia.Auxiliary;
-using TaldaLia.Device.BeaconConfig;
+using static TaldaLia.Device.BeaconConfig;
 using TaldaLia.Protocol;
 
 namespace TaldaLia.Scheduling.Commands
@@ -29,7 +29,7 @@ namespace TaldaLia.Scheduling.Commands
         protected override Result Send()
         {
             byte[] parameter = new byte[4];
-            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_GROUP_TEST_TYPE, parameter, 0);
+            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.GROUP_TEST_TYPE, parameter, 0);
 
             return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
         }
@@ -49,7 +49,7 @@ namespace TaldaLia.Scheduling.Commands
 
                 case MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ:
 
-                    uint parameterItem = (uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_GROUP_TEST_TYPE;
+                    uint parameterItem = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.GROUP_TEST_TYPE;
 
                     /* check received parameter */
                     if ((parameter.Length < 4) || (ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterItem))

@@ -29,7 +29,7 @@ namespace TaldaLia.Scheduling.Commands
         protected override Result Send()
         {
             byte[] parameter = new byte[4];
-            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DEVICE_MANUFACTORING_DATE, parameter, 0);
+            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.MANUFACTURING_DATE, parameter, 0);
 
             return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
         }
@@ -49,7 +49,7 @@ namespace TaldaLia.Scheduling.Commands
 
                 case MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ:
 
-                    uint parameterItem = (uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_DEVICE_MANUFACTORING_DATE;
+                    uint parameterItem = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.MANUFACTURING_DATE;
 
                     /* check received parameter */
                     if ((parameter.Length < 4) || (ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterItem))

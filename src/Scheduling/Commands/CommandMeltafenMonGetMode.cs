@@ -1,4 +1,4 @@
-using TaldaLia.Device.BeaconInformation;
+using static TaldaLia.Device.BeaconInformation;
 using TaldaLia.Protocol;
 using System;
 

@@ -30,7 +30,7 @@ namespace TaldaLia.Scheduling.Commands
         {
             byte[] parameter = new byte[4];
 
-            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_NEXT_REQUIRED_SERVICE_DATE, parameter, 0);
+            ByteArrayHelper.WriteUInt32LittleEndian((uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.NEXT_SERVICE_DATE, parameter, 0);
 
             return SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ, parameter);
         }
@@ -50,7 +50,7 @@ namespace TaldaLia.Scheduling.Commands
 
                 case MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ:
 
-                    uint parameterItem = (uint)MeltafenMonProtocol.PARAMETER_ITEM.PI_NEXT_REQUIRED_SERVICE_DATE;
+                    uint parameterItem = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.NEXT_SERVICE_DATE;
 
                     /* check received parameter */
                     if ((parameter.Length < 4) || (ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterItem))

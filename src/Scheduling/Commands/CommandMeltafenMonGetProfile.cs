@@ -1,4 +1,3 @@
-using TaldaLia.Io;
 using TaldaLia.Device;
 using TaldaLia.Auxiliary;
 using TaldaLia.Protocol;

@@ -1,5 +1,4 @@
  
-using TaldaLia.Io;
 using TaldaLia.Device;
 using TaldaLia.Auxiliary;
 using TaldaLia.Protocol;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using TaldaLia.Io;
 using TaldaLia.Device;
 using TaldaLia.Auxiliary;
 using TaldaLia.Protocol;

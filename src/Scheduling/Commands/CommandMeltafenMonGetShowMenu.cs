@@ -1,6 +1,5 @@
 using System;
 
-using TaldaLia.Io;
 using TaldaLia.Device;
 using TaldaLia.Auxiliary;
 using TaldaLia.Protocol;

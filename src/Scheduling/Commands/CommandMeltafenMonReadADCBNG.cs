@@ -98,7 +98,7 @@ namespace TaldaLia.Scheduling.Commands
             // short reply fails on the array access.
             if (meltafenMonCommand == MeltafenMonProtocol.NBVMON_COMMAND.TC_READ_ADC_VALUE)
             {
-                this.adcResult = parameter.ReadUInt16LittleEndian(4);
+                this.adcResult = ByteArrayHelper.ReadUInt16LittleEndian(parameter, 4);
 
                 this.commandResult = Result.Success;
 

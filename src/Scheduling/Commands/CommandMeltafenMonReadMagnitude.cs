@@ -47,8 +47,8 @@ namespace TaldaLia.Scheduling.Commands
             if (meltafenMonCommand == MeltafenMonProtocol.NBVMON_COMMAND.TC_READ_MAGNITUDE)
             {
                 // Current magnitude at bytes 4-5 and maximum at 6-7, both little-endian.
-                this.magnitude = parameter.ReadUInt16LittleEndian(4);
-                this.maxMagnitude = parameter.ReadUInt16LittleEndian(6);
+                this.magnitude = ByteArrayHelper.ReadUInt16LittleEndian(parameter, 4);
+                this.maxMagnitude = ByteArrayHelper.ReadUInt16LittleEndian(parameter, 6);
 
                 this.commandResult = Result.Success;
 

@@ -1,6 +1,7 @@
 using System;
 
 using TaldaLia.Protocol;
+using static TaldaLia.Protocol.MeltafenMonProtocol;
 
 namespace TaldaLia.Scheduling.Commands
 {

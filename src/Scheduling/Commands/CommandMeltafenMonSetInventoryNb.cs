@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using TaldaLia.Protocol;
-using TaldaLia.Managers;
 using TaldaLia.Device;
 
 

@@ -1,6 +1,5 @@
 using System;
 using TaldaLia.Protocol;
-using TaldaLia.Managers;
 using TaldaLia.Device;
 
 

@@ -1,15 +1,7 @@
 using System;
-using TaldaLia.Object.BLE;
-using TaldaLia.Communication;
 using log4net;
 using TaldaLia.Protocol;
 using TaldaLia.Auxiliary;
-using TaldaLia.Threading;
-using TaldaLia.Object.Devices;
-using TaldaLia.Persistence;
-using TaldaLia.Test.Log;
-using TaldaLia.Persistence.DB;
-using TaldaLia.Scheduling.Commands.Pelvitix;
 
 namespace TaldaLia.Scheduling.Commands
 {

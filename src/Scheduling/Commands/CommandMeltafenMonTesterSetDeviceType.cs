@@ -1,15 +1,7 @@
-using TaldaLia.Object.BLE;
-using TaldaLia.Communication;
 using log4net;
 using TaldaLia.Protocol;
 using TaldaLia.Auxiliary;
-using TaldaLia.Threading;
-using TaldaLia.Object.Devices;
-using TaldaLia.Persistence;
-using TaldaLia.Test.Log;
-using TaldaLia.Persistence.DB;
-using TaldaLia.Device.BeaconConfig;
-using TaldaLia.Scheduling.Commands.Pelvitix;
+using static TaldaLia.Device.BeaconConfig;
 
 namespace TaldaLia.Scheduling.Commands
 {

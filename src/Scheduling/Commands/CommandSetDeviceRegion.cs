@@ -1,7 +1,8 @@
 using System;
 
-using TaldaLia.Device.BeaconInformation;
+using static TaldaLia.Device.BeaconInformation;
 using TaldaLia.Protocol;
+using static TaldaLia.Protocol.MeltafenMonProtocol;
 
 namespace TaldaLia.Scheduling.Commands
 {
@@ -11,7 +12,7 @@ namespace TaldaLia.Scheduling.Commands
     class CommandSetDeviceRegion : CommandMeltafenMon
     {
         #region private members
-        private DeviceRegion Region { get; set; }
+        private Device.DeviceType Region { get; set; }
         #endregion
 
         #region construction and initialization
@@ -20,7 +21,7 @@ namespace TaldaLia.Scheduling.Commands
         /// </summary>
         /// <param name="macAdr">mac address of receiver</param>
         /// <param name="region">New region of the device</param>
-        public CommandSetDeviceRegion(UInt32 macAdr, DeviceRegion region) :
+        public CommandSetDeviceRegion(UInt32 macAdr, Device.DeviceType region) :
             base(macAdr)
         {
             this.Region = region;

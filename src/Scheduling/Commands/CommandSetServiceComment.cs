@@ -2,6 +2,7 @@ using System;
 
 using TaldaLia.Device;
 using TaldaLia.Protocol;
+using static TaldaLia.Protocol.MeltafenMonProtocol;
 
 namespace TaldaLia.Scheduling.Commands
 {

@@ -1,6 +1,7 @@
 using System;
 
 using TaldaLia.Protocol;
+using static TaldaLia.Protocol.MeltafenMonProtocol;
 using TaldaLia.Auxiliary;
 
 namespace TaldaLia.Scheduling.Commands

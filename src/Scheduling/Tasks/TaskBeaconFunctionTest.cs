@@ -5,7 +5,6 @@ using System.Threading;
 using CsvHelper;
 
 using TaldaLia.Device;
-using TaldaLia.Setup;
 using TaldaLia.Scheduling.Commands;
 using TaldaLia.Protocol;
 

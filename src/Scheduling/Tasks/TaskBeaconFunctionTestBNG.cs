@@ -233,21 +233,21 @@ namespace TaldaLia.Scheduling.Tasks
             ICommand command = null;
 
             //Self test results may be old -> execute selftest again
-            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
+            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.MacAddressTester, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
             result = this.ExecuteCommand(command, 300, 1);
             if (result != Result.Success)
             {
                 return result;
             }
 
-            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_CALIBRATE_COMPASS);
+            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.MacAddressTester, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_CALIBRATE_COMPASS);
             result = this.ExecuteCommand(command, 300, 1);
             if (result != Result.Success)
             {
                 return result;
             }
 
-            command = new CommandMeltafenMonSelfTestTester(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, true);
+            command = new CommandMeltafenMonSelfTestTester(MeltafenMonProtocol.MacAddressTester, true);
             result = this.ExecuteCommand(command, 300, 1);
             if (result != Result.Success)
             {
@@ -269,14 +269,14 @@ namespace TaldaLia.Scheduling.Tasks
                 return Result.ErrorTesterSelftest;
             }
 
-            command = new CommandMeltafenMonTesterSetDeviceType(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.DevType.MELTAFEN);
+            command = new CommandMeltafenMonTesterSetDeviceType(MeltafenMonProtocol.MacAddressTester, BeaconConfig.DevType.MELTAFEN);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
                 return result;
             }
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -293,7 +293,7 @@ namespace TaldaLia.Scheduling.Tasks
 
             functionTestResult.BeaconOnAdapter = false;
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -313,7 +313,7 @@ namespace TaldaLia.Scheduling.Tasks
                 {
                     return Result.ErrorAbort;
                 }
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -331,7 +331,7 @@ namespace TaldaLia.Scheduling.Tasks
 
             // Supply is switched off again after detection so that the next part starts from a
             // powered-down device.
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -361,7 +361,7 @@ namespace TaldaLia.Scheduling.Tasks
             // callers must check ActualBeacon.
             for (int detectionTry = 0; detectionTry <= detectionTryMax; detectionTry++)
             {
-                command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
+                command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -377,7 +377,7 @@ namespace TaldaLia.Scheduling.Tasks
                     {
                         return Result.ErrorAbort;
                     }
-                    command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                    command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                     result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                     if (result != Result.Success)
                     {
@@ -404,7 +404,7 @@ namespace TaldaLia.Scheduling.Tasks
                 }
 
                 //If not, power cycle the Beacon
-                command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
+                command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -447,7 +447,7 @@ namespace TaldaLia.Scheduling.Tasks
             Result result;
             ICommand command = null;
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -604,7 +604,7 @@ namespace TaldaLia.Scheduling.Tasks
                 return result;
             }
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -615,7 +615,7 @@ namespace TaldaLia.Scheduling.Tasks
             // wait uses the configured cycle time both after switching off and after switching on.
             Thread.Sleep((int)functionTestResult.actualLimits.TesterPowerCycleTime);
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -791,7 +791,7 @@ namespace TaldaLia.Scheduling.Tasks
             do
             {
                 Thread.Sleep(400);
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -854,7 +854,7 @@ namespace TaldaLia.Scheduling.Tasks
             ICommand command = null;
 
             //Power up with low voltage
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_03);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_03);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -881,7 +881,7 @@ namespace TaldaLia.Scheduling.Tasks
             this.functionTestResult.MinVoltageXAntTxValue = ((CommandMeltafenMonAntennaTest)command).AntennaValue.xAntennaTx;
 
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -897,7 +897,7 @@ namespace TaldaLia.Scheduling.Tasks
             ICommand command = null;
 
             //Power up with maximum voltage
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             
             if (result != Result.Success)
@@ -923,7 +923,7 @@ namespace TaldaLia.Scheduling.Tasks
 
             this.functionTestResult.MaxVoltageXAntTxValue = ((CommandMeltafenMonAntennaTest)command).AntennaValue.xAntennaTx;
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.Level_0E);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -976,7 +976,7 @@ namespace TaldaLia.Scheduling.Tasks
                 return result;
             }
 
-            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.Off);
+            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.Off);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -984,7 +984,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
             Thread.Sleep(50);
 
-            command = new CommandMeltafenMonCodecSourceBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonCodecSourceBNG.CodecSources.IF);
+            command = new CommandMeltafenMonCodecSourceBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonCodecSourceBNG.CodecSources.IF);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -992,7 +992,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
             Thread.Sleep(50);
 
-            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.On);
+            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.On);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -1005,7 +1005,7 @@ namespace TaldaLia.Scheduling.Tasks
             {
                 Thread.Sleep((int)functionTestResult.actualLimits.FrequencyMeasureTime);
 
-                command = new CommandMeltafenMonFrequencyCounter(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR);
+                command = new CommandMeltafenMonFrequencyCounter(MeltafenMonProtocol.MacAddressTester);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1104,7 +1104,7 @@ namespace TaldaLia.Scheduling.Tasks
                 }
 
                 Thread.Sleep(500);
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1126,7 +1126,7 @@ namespace TaldaLia.Scheduling.Tasks
                 }
 
                 Thread.Sleep(500);
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1160,14 +1160,14 @@ namespace TaldaLia.Scheduling.Tasks
             ICommand command = null;
 
             //Defined conditions for lightsensor measurement
-            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, 0, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
+            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.MacAddressTester, 0, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
             result = this.ExecuteCommand(command, 300, 1);
             if (result != Result.Success)
             {
                 return result;
             }
 
-            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, 0, MeltafenMonProtocol.NBVMON_COMMAND.TC_CALIBRATE_COMPASS);
+            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.MacAddressTester, 0, MeltafenMonProtocol.NBVMON_COMMAND.TC_CALIBRATE_COMPASS);
             result = this.ExecuteCommand(command, 300, 1);
             if (result != Result.Success)
             {
@@ -1178,7 +1178,7 @@ namespace TaldaLia.Scheduling.Tasks
             ushort lightSensorEnvironmentValue = 0;
             for (int ii = 0; ii < 30; ii++)
             {
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.AD_CON_TEMP1);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.AD_CON_TEMP1);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1256,14 +1256,14 @@ namespace TaldaLia.Scheduling.Tasks
                 return result;
             }
 
-            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
+            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.MacAddressTester, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
             result = this.ExecuteCommand(command, 300, 1);
             if (result != Result.Success)
             {
                 return result;
             }
 
-            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_CALIBRATE_COMPASS);
+            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.MacAddressTester, 1, MeltafenMonProtocol.NBVMON_COMMAND.TC_CALIBRATE_COMPASS);
             result = this.ExecuteCommand(command, 300, 1);
             if (result != Result.Success)
             {
@@ -1314,7 +1314,7 @@ namespace TaldaLia.Scheduling.Tasks
                 }
 
                 Thread.Sleep(500);
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1331,7 +1331,7 @@ namespace TaldaLia.Scheduling.Tasks
                 }
 
                 Thread.Sleep(500);
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1519,21 +1519,21 @@ namespace TaldaLia.Scheduling.Tasks
             Thread.Sleep(1000);
 
             Thread.Sleep(500);
-            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.Off);
+            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.Off);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
                 return result;
             }
             Thread.Sleep(50);
-            command = new CommandMeltafenMonCodecSourceBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonCodecSourceBNG.CodecSources.MIC);
+            command = new CommandMeltafenMonCodecSourceBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonCodecSourceBNG.CodecSources.MIC);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
                 return result;
             }
             Thread.Sleep(50);
-            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.On);
+            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.On);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -1544,7 +1544,7 @@ namespace TaldaLia.Scheduling.Tasks
             
             do
             {
-                command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR);
+                command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.MacAddressTester);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 // The first magnitude read is discarded; only the reading taken after the tone
                 // counts.
@@ -1559,7 +1559,7 @@ namespace TaldaLia.Scheduling.Tasks
                     return result;
                 }
                 Thread.Sleep((int)functionTestResult.actualLimits.SpeakerMeasureTime);
-                command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR);
+                command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.MacAddressTester);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1572,7 +1572,7 @@ namespace TaldaLia.Scheduling.Tasks
 
             Thread.Sleep((int)functionTestResult.actualLimits.SpeakerMeasureTime);
 
-            command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR);
+            command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.MacAddressTester);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -1581,7 +1581,7 @@ namespace TaldaLia.Scheduling.Tasks
             speakerAmbientValue = ((CommandMeltafenMonReadMagnitude)command).MaxMagnitude;
             functionTestResult.SpeakerAmbientValue = speakerAmbientValue;
 
-            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.Off);
+            command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.Off);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
@@ -1630,21 +1630,21 @@ namespace TaldaLia.Scheduling.Tasks
             do
             {
                 Thread.Sleep(500);
-                command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.Off);
+                command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.Off);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
                     return result;
                 }
                 Thread.Sleep(50);
-                command = new CommandMeltafenMonCodecSourceBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonCodecSourceBNG.CodecSources.HEADSET);
+                command = new CommandMeltafenMonCodecSourceBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonCodecSourceBNG.CodecSources.HEADSET);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
                     return result;
                 }
                 Thread.Sleep(50);
-                command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.On);
+                command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.On);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1660,7 +1660,7 @@ namespace TaldaLia.Scheduling.Tasks
 
                 Thread.Sleep((int)functionTestResult.actualLimits.EarPhoneMeasureTime);
 
-                command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR);
+                command = new CommandMeltafenMonReadMagnitude(MeltafenMonProtocol.MacAddressTester);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1670,7 +1670,7 @@ namespace TaldaLia.Scheduling.Tasks
                 // MaxMagnitude.
                 earphoneValue = ((CommandMeltafenMonReadMagnitude)command).Magnitude;
 
-                command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, BeaconConfig.Switchs.Off);
+                command = new CommandMeltafenMonCodecOnBNG(MeltafenMonProtocol.MacAddressTester, BeaconConfig.Switchs.Off);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1716,7 +1716,7 @@ namespace TaldaLia.Scheduling.Tasks
             {
                 Thread.Sleep(250);
 
-                // The beacon reading comes first, then the tester reading from the broadcast
+                // The beacon reading comes first, then the tester reading from the tester
                 // address; the diffs below subtract the beacon value from the normalised tester
                 // value.
                 CommandMeltafenMonTestGSensor command = new CommandMeltafenMonTestGSensor(this.Target.MacAddr);
@@ -1725,7 +1725,7 @@ namespace TaldaLia.Scheduling.Tasks
                 {
                     return result;
                 }
-                CommandMeltafenMonTestGSensor commandT = new CommandMeltafenMonTestGSensor(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR);
+                CommandMeltafenMonTestGSensor commandT = new CommandMeltafenMonTestGSensor(MeltafenMonProtocol.MacAddressTester);
                 result = ExecuteCommand(commandT);
                 if (result != Result.Success)
                 {
@@ -1876,7 +1876,7 @@ namespace TaldaLia.Scheduling.Tasks
             ICommand command = null;
             while (!this.abortTest)
             {
-                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
+                command = new CommandMeltafenMonReadADCBNG(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonReadADCBNG.AdcSources.HW_ADC_I_DUT);
                 result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                 if (result != Result.Success)
                 {
@@ -1888,7 +1888,7 @@ namespace TaldaLia.Scheduling.Tasks
                 if (((CommandMeltafenMonReadADCBNG)command).AdcResult < adcDutOnAdapterLevel)
                 {
                     //On Adapter pin is removed -> switch the Beacon off and proceed
-                    command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
+                    command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
                     result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
                     if (result != Result.Success)
                     {
@@ -1995,14 +1995,14 @@ namespace TaldaLia.Scheduling.Tasks
             Result result;
             ICommand command = null;
 
-            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
+            command = new CommandMeltafenMonDutVoltage(MeltafenMonProtocol.MacAddressTester, CommandMeltafenMonDutVoltage.VoltageLevels.PowerOff);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {
                 return result;
             }
 
-            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.NBVMON_BROADCAST_MAC_ADDR, 0, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
+            command = new CommandMeltafenMonSetTesterLED(MeltafenMonProtocol.MacAddressTester, 0, MeltafenMonProtocol.NBVMON_COMMAND.TC_TX_LED);
             result = this.ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);
             if (result != Result.Success)
             {

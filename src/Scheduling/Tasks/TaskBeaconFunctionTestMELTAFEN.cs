@@ -397,7 +397,7 @@ namespace TaldaLia.Scheduling.Tasks
             functionTestResult.BeaconSwVersion = ((CommandMeltafenMonVersion)command).SwVersion;
             functionTestResult.BeaconHwVersion = ((CommandMeltafenMonVersion)command).HwVersion;
             // Stored in a local but never read afterwards.
-            Version swVersion = ((CommandMeltafenMonVersion)command).SwVersion;          
+            SwVersion swVersion = ((CommandMeltafenMonVersion)command).SwVersion;          
 
             command = new CommandMeltafenMonGetSerialNb(Target.MacAddr);
             result = ExecuteCommand(command, commandFunctionTestTimeout, commandFunctionTestRetry);

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using TaldaLia.Device;
 using TaldaLia.Scheduling.Commands;
-using TaldaLia.Comm;
-using TaldaLia.Config;
 
 namespace TaldaLia.Scheduling.Tasks
 {

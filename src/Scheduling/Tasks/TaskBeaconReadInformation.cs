@@ -48,13 +48,13 @@ namespace TaldaLia.Scheduling.Tasks
             dataSelection = (Target.Information.UpdateData | forceDataSelection) & ~prohibitDataSelection;
             // Element devices never get inventory number, vital memory or compass requests, even
             // if they are forced.
-            if (Target.Model == DeviceModel.Element)  dataSelection = dataSelection & ~(Beacon.BeaconInformationBits.InventoryNumber | Beacon.BeaconInformationBits.VitalMemoryContent | Beacon.BeaconInformationBits.Compass);
+            if (Target.Model == DeviceModel.Element)  dataSelection = dataSelection & ~(BeaconInformation.DataSelectionInventoryNumber | BeaconInformation.DataSelectionVitalDataLogList | BeaconInformation.DataSelectionCompassState);
 
             Result r;
 
 
             // Self-test
-            if ((dataSelection & Beacon.BeaconInformationBits.SelfTestResult) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionSelftest) != 0)
             {
                 CommandMeltafenMonSelfTestResult cmdSelfTestResult = new CommandMeltafenMonSelfTestResult(Target.MacAddr);
                 r = ExecuteCommand(cmdSelfTestResult);
@@ -66,7 +66,7 @@ namespace TaldaLia.Scheduling.Tasks
 
 
             // Battery level
-            if ((dataSelection & Beacon.BeaconInformationBits.BatteryLevel) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionBattery) != 0)
             {
                 CommandMeltafenMonBatteryLevel cmdBatteryLevel = new CommandMeltafenMonBatteryLevel(Target.MacAddr);
                 r = ExecuteCommand(cmdBatteryLevel);
@@ -76,7 +76,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Battery type
-            if ((dataSelection & Beacon.BeaconInformationBits.BatteryType) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionBatteryType) != 0)
             {
                 CommandMeltafenMonBatteryType cmdBatteryType = new CommandMeltafenMonBatteryType(Target.MacAddr);
                 r = ExecuteCommand(cmdBatteryType);
@@ -87,7 +87,7 @@ namespace TaldaLia.Scheduling.Tasks
 
 
             // Bootloader version
-            if ((dataSelection & Beacon.BeaconInformationBits.BootloaderVersion) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionBootloaderVersion) != 0)
             {
                 CommandMeltafenMonGetBootloaderVersion cmdBootloaderVersion = new CommandMeltafenMonGetBootloaderVersion(Target.MacAddr);
                 r = ExecuteCommand(cmdBootloaderVersion);
@@ -97,7 +97,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Used Controller chip
-            if ((dataSelection & Beacon.BeaconInformationBits.ControllerChip) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionControllerChip) != 0)
             {
                 CommandMeltafenMonGetControllerChip cmdControllerChip = new CommandMeltafenMonGetControllerChip(Target.MacAddr);
                 r = ExecuteCommand(cmdControllerChip);
@@ -108,7 +108,7 @@ namespace TaldaLia.Scheduling.Tasks
 
 
             // Version
-            if ((dataSelection & (Beacon.BeaconInformationBits.SwVersion | Beacon.BeaconInformationBits.HwVersion)) != 0)
+            if ((dataSelection & (BeaconInformation.DataSelectionSwVersion | BeaconInformation.DataSelectionHwVersion)) != 0)
             {
                 CommandMeltafenMonVersion cmdVersion = new CommandMeltafenMonVersion(Target.MacAddr);
                 r = ExecuteCommand(cmdVersion);
@@ -119,7 +119,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Device mode
-            if ((dataSelection & Beacon.BeaconInformationBits.Mode) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionMode) != 0)
             {
                 // The version just read is tried first, then the one already stored. This only
                 // works if the Version block above runs first in this order.
@@ -146,7 +146,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Manufacturing date
-            if ((dataSelection & Beacon.BeaconInformationBits.ManufacteringDate) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionManufacturingDate) != 0)
             {
                 CommandMeltafenMonGetManufactoringDate cmdManufactoringDate = new CommandMeltafenMonGetManufactoringDate(Target.MacAddr);
                 r = ExecuteCommand(cmdManufactoringDate);
@@ -156,7 +156,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Warranty date
-            if ((dataSelection & Beacon.BeaconInformationBits.WarrantyDate) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionWarrantyDate) != 0)
             {
                 CommandMeltafenMonGetWarrantyDate cmdWarrantyDate = new CommandMeltafenMonGetWarrantyDate(Target.MacAddr);
                 r = ExecuteCommand(cmdWarrantyDate);
@@ -166,7 +166,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Next Service date
-            if ((dataSelection & Beacon.BeaconInformationBits.NextServiceDate) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionNextServiceDate) != 0)
             {
                 CommandMeltafenMonGetNextServiceDate cmdNextServiceDate = new CommandMeltafenMonGetNextServiceDate(Target.MacAddr);
                 r = ExecuteCommand(cmdNextServiceDate);
@@ -177,7 +177,7 @@ namespace TaldaLia.Scheduling.Tasks
 
 
             // Inventory number
-            if ((dataSelection & Beacon.BeaconInformationBits.InventoryNumber) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionInventoryNumber) != 0)
             {
                 CommandMeltafenMonGetInventoryNb cmdInventoryNb = new CommandMeltafenMonGetInventoryNb(Target.MacAddr);
                 r = ExecuteCommand(cmdInventoryNb);
@@ -187,7 +187,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Serial number
-            if ((dataSelection & Beacon.BeaconInformationBits.SerialNumber) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionSerialNumber) != 0)
             {
                 CommandMeltafenMonGetSerialNb cmdSerialNb = new CommandMeltafenMonGetSerialNb(Target.MacAddr);
                 r = ExecuteCommand(cmdSerialNb);
@@ -197,7 +197,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Get device type
-            if ((dataSelection & Beacon.BeaconInformationBits.DeviceType) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionDeviceRegion) != 0)
             {
                 CommandMeltafenMonGetDeviceType cmdDeviceType = new CommandMeltafenMonGetDeviceType(Target.MacAddr);
                 r = ExecuteCommand(cmdDeviceType);
@@ -207,7 +207,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Get service memory content
-            if ((dataSelection & Beacon.BeaconInformationBits.ServiceMemoryContent) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionServiceLogList) != 0)
             {
                 CommandMeltafenMonPrintServiceLog cmdPrintServiceLog = new CommandMeltafenMonPrintServiceLog(Target.MacAddr);
                 r = ExecuteCommand(cmdPrintServiceLog);
@@ -217,7 +217,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Get vital memory content
-            if ((dataSelection & Beacon.BeaconInformationBits.VitalMemoryContent) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionVitalDataLogList) != 0)
             {
                 CommandMeltafenMonPrintVitalLog cmdPrintVitalLog = new CommandMeltafenMonPrintVitalLog(Target.MacAddr);
                 r = ExecuteCommand(cmdPrintVitalLog);
@@ -227,7 +227,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Get compass state
-            if ((dataSelection & Beacon.BeaconInformationBits.Compass) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionCompassState) != 0)
             {
                 CommandMeltafenMonGetCompassState cmdCompassState = new CommandMeltafenMonGetCompassState(Target.MacAddr);
                 r = ExecuteCommand(cmdCompassState);
@@ -237,7 +237,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Get device lifetime
-            if ((dataSelection & Beacon.BeaconInformationBits.DeviceLifeTime) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionDeviceLifeTime) != 0)
             {
                 CommandMeltafenMonGetDeviceLifeTime cmdDeviceLifeTime = new CommandMeltafenMonGetDeviceLifeTime(Target.MacAddr);
                 r = ExecuteCommand(cmdDeviceLifeTime);
@@ -247,7 +247,7 @@ namespace TaldaLia.Scheduling.Tasks
             }
 
             // Get device Rx time
-            if ((dataSelection & Beacon.BeaconInformationBits.DeviceRxTime) != 0)
+            if ((dataSelection & BeaconInformation.DataSelectionDeviceRxTime) != 0)
             {
                 // As with the mode check, the fresh version is tried first, then the stored one.
                 // Devices that support neither report 0.

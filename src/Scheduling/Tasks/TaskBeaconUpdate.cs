@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using TaldaLia.Device;
-using TaldaLia.Device.DongleConfig;
+using static TaldaLia.Device.DongleConfig;
 using TaldaLia.Scheduling.Commands;
 using log4net;
 using CommandMeltafenMonActivateWLink = TaldaLia.Scheduling.Commands.CommandMeltafenMonActivateWLink;
@@ -11,7 +11,7 @@ namespace TaldaLia.Scheduling.Tasks
 {
     /// <summary>
     /// This task checks the device, transfers the firmware with retries, keeps selected menu
-    /// settings, then reads back information and, for Meltafen, configuration.
+    /// settings, then reads back information and, for Pulse, configuration.
     /// </summary>
     public class TaskBeaconUpdate : TaskBeacon
     {
@@ -83,7 +83,7 @@ namespace TaldaLia.Scheduling.Tasks
             // other failure returns ErrorResponse below.
             if(ExecuteCommand(commandVersion) == Result.ErrorTimeout) skipVersionTests = true;
 
-            if(!skipVersionTests && (commandVersion.CommandResult != CommandMeltafenMonVersion.Result.Ok))
+            if(!skipVersionTests && (commandVersion.CommandResult != Result.Success))
             {
                 return Result.ErrorResponse;
             }
@@ -118,7 +118,7 @@ namespace TaldaLia.Scheduling.Tasks
 
                 // Check major version update path
                 if(
-                    Target.Model == BeaconModel.Meltafen
+                    Target.Model == DeviceModel.Pulse
                     && commandVersion.SwVersion.CompareTo(new SwVersion(3, 0)) < 0
                     && firmware.Version.CompareTo(new SwVersion(3, 0)) > 0
                 )
@@ -126,7 +126,7 @@ namespace TaldaLia.Scheduling.Tasks
                     return Result.ErrorUpdate300Required;
                 }
                 if(
-                    Target.Model == BeaconModel.Meltafen
+                    Target.Model == DeviceModel.Pulse
                     && commandVersion.SwVersion.CompareTo(new SwVersion(3, 20)) < 0
                     && firmware.Version.CompareTo(new SwVersion(3, 20)) > 0
                 )
@@ -134,7 +134,7 @@ namespace TaldaLia.Scheduling.Tasks
                     return Result.ErrorUpdate320Required;
                 }
                 if(
-                    Target.Model == BeaconModel.Meltafen
+                    Target.Model == DeviceModel.Pulse
                     && commandVersion.SwVersion.CompareTo(new SwVersion(4, 0)) < 0
                     && firmware.Version.CompareTo(new SwVersion(4, 0)) > 0
                 )
@@ -150,7 +150,7 @@ namespace TaldaLia.Scheduling.Tasks
                     // A downgrade is refused with ErrorNotAllowed unless the caller allowed it.
                     if(!allowDowngrade) return Result.ErrorNotAllowed;
                 }
-                else if(Target.Model == BeaconModel.Meltafen)
+                else if(Target.Model == DeviceModel.Pulse)
                 {
                     // Get Vital Info setting
                     commandGetShowMenuVitalInfo = new CommandMeltafenMonGetShowMenu(
@@ -255,9 +255,9 @@ namespace TaldaLia.Scheduling.Tasks
             result = ExecuteCommand(commandRelease);
             if(result != Result.Success) return result;
 
-            // Settings are restored only if they were captured: Meltafen model, version tests run, and
+            // Settings are restored only if they were captured: Pulse model, version tests run, and
             // no downgrade. Restore failures are ignored.
-            if(Target.Model == BeaconModel.Meltafen && !skipVersionTests && !updateNeeded)
+            if(Target.Model == DeviceModel.Pulse && !skipVersionTests && !updateNeeded)
             {
                 // This is always set to Digital3D, whatever the device held before.
                 var commandSetGroupTestType = new CommandMeltafenMonSetGroupTestType(Target.MacAddr, BeaconConfig.GroupTestTypes.Digital3D);
@@ -333,7 +333,7 @@ namespace TaldaLia.Scheduling.Tasks
                 }
             }
 
-            if(Target.Model == BeaconModel.Meltafen)
+            if(Target.Model == DeviceModel.Pulse)
             {
                 TaskBeaconReadConfiguration taskConfiguration = new TaskBeaconReadConfiguration(Target);
                 if(taskConfiguration.Execute(this, null) == Result.Success)

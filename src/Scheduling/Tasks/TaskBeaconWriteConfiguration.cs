@@ -52,7 +52,7 @@ namespace TaldaLia.Scheduling.Tasks
 
             // The owner text goes out as five 16-character slices, Owner0 to Owner4, so up to 80
             // characters reach the device.
-            if((dataSelection & BeaconConfig.Selections.Owner) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionOwner) != 0)
             {
                 CommandMeltafenMonSetOwner.OWNERS owner;
 
@@ -78,105 +78,105 @@ namespace TaldaLia.Scheduling.Tasks
                 }
             }
 
-            if((dataSelection & BeaconConfig.Selections.Language) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionLanguage) != 0)
             {
                 var command = new CommandMeltafenMonSetLanguage(Target.MacAddr, configuration.Language);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.Profile) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionProfile) != 0)
             {
                 var command = new CommandMeltafenMonSetProfile(Target.MacAddr, configuration.Profile);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.SearchMode) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionSearchMode) != 0)
             {
                 var command = new CommandMeltafenMonSetSearchMode(Target.MacAddr, configuration.SearchMode);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.AnalogMode) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionAnalogMode) != 0)
             {
                 var command = new CommandMeltafenMonSetAnalogMode(Target.MacAddr, configuration.AnalogMode);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.Tone) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionTone) != 0)
             {
                 var command = new CommandMeltafenMonSetAnalogTone(Target.MacAddr, configuration.Tone);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.PinPointAudio) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionPinPointAudio) != 0)
             {
                 var command = new CommandMeltafenMonSetPinPointAudio(Target.MacAddr, configuration.PinPointAudio);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.PinPointLook) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionPinPointLook) != 0)
             {
                 var command = new CommandMeltafenMonSetPinPointLook(Target.MacAddr, configuration.PinPointLook);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.RevertTime) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionRevertTime) != 0)
             {
                 var command = new CommandMeltafenMonSetRevertTimeout(Target.MacAddr, configuration.RevertTime);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.NoAutoRevertInMotion) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionNoAutoRevertInMotion) != 0)
             {
                 var command = new CommandMeltafenMonSetNoRevertInMotion(Target.MacAddr, configuration.NoAutoRevertInMotion);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.VitalInfo) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionVitalInfo) != 0)
             {
                 var command = new CommandMeltafenMonSetVitalInfo(Target.MacAddr, configuration.VitalInfo);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.SilentMode) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionSilentMode) != 0)
             {
                 var command = new CommandMeltafenMonSetSilentMode(Target.MacAddr, configuration.SilentMode);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.DarkMode) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionDarkMode) != 0)
             {
                 var command = new CommandMeltafenMonSetDarkMode(Target.MacAddr, configuration.DarkMode);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.GroupTestMode) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionGroupTestMode) != 0)
             {
                 var command = new CommandMeltafenMonSetGroupTestMode(Target.MacAddr, configuration.GroupTestMode);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.GroupTestType) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionGroupTestType) != 0)
             {
                 var command = new CommandMeltafenMonSetGroupTestType(Target.MacAddr, configuration.GroupTestType);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconConfig.Selections.WLinkMode) != 0)
+            if((dataSelection & BeaconConfig.DataSelectionWLinkMode) != 0)
             {
                 var command = new CommandMeltafenMonSetWLinkMode(Target.MacAddr, configuration.WLinkMode);
                 result = ExecuteCommand(command);
@@ -215,52 +215,52 @@ namespace TaldaLia.Scheduling.Tasks
             switch (menu)
             {
                 case BeaconConfig.Menus.ShowMenuGroupTest:
-                    return (dataSelection & BeaconConfig.Selections.ShowMenuGroupTest) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionGroupTest) != 0;
                 case BeaconConfig.Menus.ShowMenuProfile:
-                    return (dataSelection & BeaconConfig.Selections.Profile) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionProfile) != 0;
                 case BeaconConfig.Menus.ShowMenuContrast:
-                    return (dataSelection & BeaconConfig.Selections.ShowMenuContrast) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionContrast) != 0;
                 case BeaconConfig.Menus.ShowMenuVitalSensorTest:
-                    return (dataSelection & BeaconConfig.Selections.ShowMenuVitalSensorTest) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionVitalSensorTest) != 0;
                 case BeaconConfig.Menus.ShowMenuSettings:
                     // The settings menu is always written, whatever the selection.
                     return true;
                 case BeaconConfig.Menus.ShowMenuLanguage:
-                    return (dataSelection & BeaconConfig.Selections.Language) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionLanguage) != 0;
                 case BeaconConfig.Menus.ShowMenuSearchMode:
-                    return (dataSelection & BeaconConfig.Selections.SearchMode) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionSearchMode) != 0;
                 case BeaconConfig.Menus.ShowMenuAnalogMode:
-                    return (dataSelection & BeaconConfig.Selections.AnalogMode) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionAnalogMode) != 0;
                 case BeaconConfig.Menus.ShowMenuAnalogModeExtended:
-                    return (dataSelection & BeaconConfig.Selections.AnalogMode) != 0; // same as ShowMenuAnalogMode
+                    return (dataSelection & BeaconConfig.DataSelectionAnalogMode) != 0; // same as ShowMenuAnalogMode
                 case BeaconConfig.Menus.ShowMenuAnalogTone:
-                    return (dataSelection & BeaconConfig.Selections.Tone) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionTone) != 0;
                 case BeaconConfig.Menus.ShowMenuPinPointAudio:
-                    return (dataSelection & BeaconConfig.Selections.PinPointAudio) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionPinPointAudio) != 0;
                 case BeaconConfig.Menus.ShowMenuPinPointView:
-                    return (dataSelection & BeaconConfig.Selections.PinPointLook) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionPinPointLook) != 0;
                 case BeaconConfig.Menus.ShowMenuRevertTime:
-                    return (dataSelection & BeaconConfig.Selections.RevertTime) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionRevertTime) != 0;
                 case BeaconConfig.Menus.ShowMenuNoAutoRevertInMotion:
-                    return (dataSelection & BeaconConfig.Selections.NoAutoRevertInMotion) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionNoAutoRevertInMotion) != 0;
                 case BeaconConfig.Menus.ShowMenuGroupTestMode:
-                    return (dataSelection & BeaconConfig.Selections.GroupTestMode) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionGroupTestMode) != 0;
                 case BeaconConfig.Menus.ShowMenuGroupTestType:
-                    return (dataSelection & BeaconConfig.Selections.GroupTestType) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionGroupTestType) != 0;
                 case BeaconConfig.Menus.ShowMenuVitalInfo:
-                    return (dataSelection & BeaconConfig.Selections.VitalInfo) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionVitalInfo) != 0;
                 case BeaconConfig.Menus.ShowMenuVitalInfoExtended:
-                    return (dataSelection & BeaconConfig.Selections.VitalInfo) != 0; // same as ShowMenuVitalInfo
+                    return (dataSelection & BeaconConfig.DataSelectionVitalInfo) != 0; // same as ShowMenuVitalInfo
                 case BeaconConfig.Menus.ShowMenuOwner:
-                    return (dataSelection & BeaconConfig.Selections.Owner) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionOwner) != 0;
                 case BeaconConfig.Menus.ShowMenuWLinkMode:
-                    return (dataSelection & BeaconConfig.Selections.WLinkMode) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionWLinkMode) != 0;
                 case BeaconConfig.Menus.ShowMenuCompassCalibration:
-                    return (dataSelection & BeaconConfig.Selections.CompassCalibration) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionCompassCalibration) != 0;
                 case BeaconConfig.Menus.ShowMenuService:
-                    return (dataSelection & BeaconConfig.Selections.Service) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionService) != 0;
                 case BeaconConfig.Menus.ShowMenuDeviceReset:
-                    return (dataSelection & BeaconConfig.Selections.DeviceReset) != 0;
+                    return (dataSelection & BeaconConfig.DataSelectionDeviceReset) != 0;
                 default:
                     throw new Exception("unexpected menu");
             }

@@ -38,21 +38,21 @@ namespace TaldaLia.Scheduling.Tasks
                 
             Result result;
 
-            if((dataSelection & BeaconInformation.Selections.WarrantyDate) != 0)
+            if((dataSelection & BeaconInformation.DataSelectionWarrantyDate) != 0)
             {
                 var command = new CommandMeltafenMonSetWarrantyDate(Target.MacAddr, information.WarrantyDate);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconInformation.Selections.ServiceDate) != 0)
+            if((dataSelection & BeaconInformation.DataSelectionNextServiceDate) != 0)
             {
                 var command = new CommandMeltafenMonSetNextServiceDate(Target.MacAddr, information.NextServiceDate);
                 result = ExecuteCommand(command);
                 if (result != Result.Success) return result;
             }
 
-            if((dataSelection & BeaconInformation.Selections.Inventory) != 0)
+            if((dataSelection & BeaconInformation.DataSelectionInventoryNumber) != 0)
             {
                 var command = new CommandMeltafenMonSetInventoryNb(Target.MacAddr, information.InventoryNumber);
                 result = ExecuteCommand(command);
@@ -63,7 +63,7 @@ namespace TaldaLia.Scheduling.Tasks
             // settings are then cleared, the startup image is set to its default and the vital log
             // is cleared. A failure partway through leaves the device at Init or with only some of
             // these steps done.
-            if((dataSelection & BeaconInformation.Selections.Type) != 0)
+            if((dataSelection & BeaconInformation.DataSelectionDeviceRegion) != 0)
             {
                 var command = new CommandMeltafenMonSetDeviceType(Target.MacAddr, DeviceType.Init);
                 result = ExecuteCommand(command);

@@ -35,28 +35,28 @@ namespace TaldaLia.Scheduling.Tasks
         {
             Result result;
             
-            if ((dataSelection & DongleConfig.Selections.Dongle_Mode) != 0)
+            if ((dataSelection & DongleConfig.DataSelectionMode) != 0)
             {
                 CommandDCMode command1 = new CommandDCMode(configuration.Mode);
                 result = ExecuteCommand(command1);
                 if (result != Result.Success) return result;
             }
 
-            if ((dataSelection & DongleConfig.Selections.Wlink_Power) != 0)
+            if ((dataSelection & DongleConfig.DataSelectionWLinkPower) != 0)
             {
                 CommandDCWlinkPower command2 = new CommandDCWlinkPower(configuration.WlinkPower);
                 result = ExecuteCommand(command2);
                 if (result != Result.Success) return result;
             }
 
-            if ((dataSelection & DongleConfig.Selections.Wlink_Mac) != 0)
+            if ((dataSelection & DongleConfig.DataSelectionWLinkMac) != 0)
             {
                 CommandDCWlinkMac command3 = new CommandDCWlinkMac(configuration.WlinkMac);
                 result = ExecuteCommand(command3);
                 if (result != Result.Success) return result;
             }
 
-            if ((dataSelection & DongleConfig.Selections.Wlink_Channel) != 0)
+            if ((dataSelection & DongleConfig.DataSelectionWLinkChannel) != 0)
             {
                 CommandDCWlinkChannel command4 = new CommandDCWlinkChannel(configuration.WlinkChannel);
                 result = ExecuteCommand(command4);
