@@ -83,16 +83,6 @@ namespace TaldaLia.UserInterface
             }
         }
 
-        public ListViewNF ListViewBeacons
-        {
-            get { return listViewBeacons; }
-        }
-
-        public ProgressStatusBar ProgressStatusBar
-        {
-            get { return progressStatusBar; }
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing)
@@ -127,10 +117,19 @@ namespace TaldaLia.UserInterface
             return null;
         }
 
-        private static void FillItem(ListViewItemBeacon item)
+        private void FillItem(ListViewItemBeacon item)
         {
             item.SetIndex(0);
-            item.SetID(1);
+            // SetID compares with the golden device of the dongle's configuration, which is
+            // there only once a dongle has been read.
+            if (meltafenControl.ActiveDongle.Configuration != null)
+            {
+                item.SetID(1);
+            }
+            else
+            {
+                item.SubItems[1].Text = item.Beacon.BeaconID;
+            }
             item.SetDeviceStatus(2);
             item.SetSelftest(3);
             item.SetBattery(4);
@@ -322,15 +321,35 @@ namespace TaldaLia.UserInterface
             return beaconList;
         }
 
+        /// <summary>
+        /// A form that finds nothing to offer closes itself in its constructor and is not shown.
+        /// </summary>
         private void ShowForm(Form form)
         {
             using (form)
             {
-                form.ShowDialog(this);
+                if (!form.IsDisposed)
+                {
+                    form.ShowDialog(this);
+                }
             }
         }
 
-        public void menuItemSearch_Click(object sender, EventArgs e)
+        /// <summary>
+        /// Jobs that read the dongle's configuration need a dongle that has answered.
+        /// </summary>
+        private bool DongleAnswered()
+        {
+            if (meltafenControl.ActiveDongle.Configuration == null)
+            {
+                MessageBox.Show(this, ml.ml_string(1254, "No dongle answers. Please connect the dongle and start the program again."),
+                    ml.ml_string(128, "Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
+            return true;
+        }
+
+        private void menuItemSearch_Click(object sender, EventArgs e)
         {
             meltafenControl.Search = !meltafenControl.Search;
             menuItemSearch.Checked = meltafenControl.Search;
@@ -389,16 +408,18 @@ namespace TaldaLia.UserInterface
 
         /// <summary>
         /// A virtual device gets no device traffic; its configuration can be edited, saved and
-        /// printed offline.
+        /// printed offline. The configuration screen reads its software version, taken as the
+        /// one that configuration requires.
         /// </summary>
-        public void menuItemAddVirtualDevice_Click(object sender, EventArgs e)
+        private void menuItemAddVirtualDevice_Click(object sender, EventArgs e)
         {
             Beacon beacon = new Beacon();
             beacon.Configuration = new BeaconConfig();
+            beacon.Information.SwVersion = new SwVersion(Beacon.PulseConfigurationRequiredMajorVersion, Beacon.PulseConfigurationRequiredMinorVersion);
             AddBeacon(beacon, false);
         }
 
-        public void menuItemRemoveDevice_Click(object sender, EventArgs e)
+        private void menuItemRemoveDevice_Click(object sender, EventArgs e)
         {
             foreach (Beacon beacon in SelectedBeacons())
             {
@@ -406,7 +427,7 @@ namespace TaldaLia.UserInterface
             }
         }
 
-        public void menuItemFilter_Click(object sender, EventArgs e)
+        private void menuItemFilter_Click(object sender, EventArgs e)
         {
             meltafenControl.ActiveBeaconList.Filter = (sender == menuItemFilterPulse) ? DeviceModel.Pulse :
                 (sender == menuItemFilterElement) ? DeviceModel.Element : DeviceModel.Unknown;
@@ -427,7 +448,7 @@ namespace TaldaLia.UserInterface
         private void menuItemService_Click(object sender, EventArgs e)
         {
             BeaconList beaconList = SelectedBeacons();
-            if (beaconList.Count > 0)
+            if ((beaconList.Count > 0) && DongleAnswered())
             {
                 ShowForm(new ServiceForm(meltafenControl, beaconList));
             }
@@ -461,7 +482,7 @@ namespace TaldaLia.UserInterface
             ShowForm(new AutoConfigForm(meltafenControl));
         }
 
-        public void menuItemReset_Click(object sender, EventArgs e)
+        private void menuItemReset_Click(object sender, EventArgs e)
         {
             foreach (Beacon beacon in SelectedBeacons())
             {
@@ -475,7 +496,7 @@ namespace TaldaLia.UserInterface
                 (sender == menuItemOpenTestReport) ? FunctionTestForm.StartOptions.AutoLoad : FunctionTestForm.StartOptions.Normal));
         }
 
-        public void menuItemTesterSelftest_Click(object sender, EventArgs e)
+        private void menuItemTesterSelftest_Click(object sender, EventArgs e)
         {
             meltafenControl.StartTesterSelftest();
         }
@@ -593,9 +614,10 @@ namespace TaldaLia.UserInterface
             }
         }
 
-        private ToolStripMenuItem AddMenuItem(ToolStripMenuItem menu, string text, Image image, EventHandler handler)
+        private ToolStripMenuItem AddMenuItem(ToolStripMenuItem menu, string name, string text, Image image, EventHandler handler)
         {
             ToolStripMenuItem item = new ToolStripMenuItem(text, image, handler);
+            item.Name = name;
             menu.DropDownItems.Add(item);
             return item;
         }
@@ -622,32 +644,32 @@ namespace TaldaLia.UserInterface
             // 
             this.menuStrip.Items.AddRange(new ToolStripItem[] { menuDevices, menuJobs, menuTest, menuHelp });
             this.menuStrip.Name = "menuStrip";
-            this.menuItemSearch = AddMenuItem(menuDevices, ml.ml_string(1231, "&Search for devices"), Resources.FindHS, new EventHandler(this.menuItemSearch_Click));
-            AddMenuItem(menuDevices, ml.ml_string(1232, "&Add device..."), Resources.Add, new EventHandler(this.menuItemAddDevice_Click));
-            AddMenuItem(menuDevices, ml.ml_string(1233, "Add &virtual device"), Resources.NewDocumentHS, new EventHandler(this.menuItemAddVirtualDevice_Click));
-            AddMenuItem(menuDevices, ml.ml_string(1234, "&Remove device"), Resources.Remove, new EventHandler(this.menuItemRemoveDevice_Click));
+            this.menuItemSearch = AddMenuItem(menuDevices, "menuItemSearch", ml.ml_string(1231, "&Search for devices"), Resources.FindHS, new EventHandler(this.menuItemSearch_Click));
+            AddMenuItem(menuDevices, "menuItemAddDevice", ml.ml_string(1232, "&Add device..."), Resources.Add, new EventHandler(this.menuItemAddDevice_Click));
+            AddMenuItem(menuDevices, "menuItemAddVirtualDevice", ml.ml_string(1233, "Add &virtual device"), Resources.NewDocumentHS, new EventHandler(this.menuItemAddVirtualDevice_Click));
+            AddMenuItem(menuDevices, "menuItemRemoveDevice", ml.ml_string(1234, "&Remove device"), Resources.Remove, new EventHandler(this.menuItemRemoveDevice_Click));
             menuDevices.DropDownItems.Add(new ToolStripSeparator());
-            this.menuItemFilterAll = AddMenuItem(menuDevices, ml.ml_string(1235, "All models"), null, new EventHandler(this.menuItemFilter_Click));
+            this.menuItemFilterAll = AddMenuItem(menuDevices, "menuItemFilterAll", ml.ml_string(1235, "All models"), null, new EventHandler(this.menuItemFilter_Click));
             this.menuItemFilterAll.Checked = true;
-            this.menuItemFilterPulse = AddMenuItem(menuDevices, ml.ml_string(1236, "Pulse only"), Resources.DeviceTypeIconPulse, new EventHandler(this.menuItemFilter_Click));
-            this.menuItemFilterElement = AddMenuItem(menuDevices, ml.ml_string(1237, "Element only"), Resources.DeviceTypeIconElement, new EventHandler(this.menuItemFilter_Click));
+            this.menuItemFilterPulse = AddMenuItem(menuDevices, "menuItemFilterPulse", ml.ml_string(1236, "Pulse only"), Resources.DeviceTypeIconPulse, new EventHandler(this.menuItemFilter_Click));
+            this.menuItemFilterElement = AddMenuItem(menuDevices, "menuItemFilterElement", ml.ml_string(1237, "Element only"), Resources.DeviceTypeIconElement, new EventHandler(this.menuItemFilter_Click));
             menuDevices.DropDownItems.Add(new ToolStripSeparator());
-            AddMenuItem(menuDevices, ml.ml_string(1238, "&Print list..."), Resources.PrintHS, new EventHandler(this.menuItemPrint_Click));
-            AddMenuItem(menuDevices, ml.ml_string(1239, "&Export list..."), Resources.saveHS, new EventHandler(this.menuItemExport_Click));
-            AddMenuItem(menuJobs, ml.ml_string(1240, "&Configure..."), Resources.PropertiesHS, new EventHandler(this.menuItemConfigure_Click));
-            AddMenuItem(menuJobs, ml.ml_string(1241, "&Service data..."), Resources.Tools_small, new EventHandler(this.menuItemService_Click));
-            AddMenuItem(menuJobs, ml.ml_string(1242, "&Firmware update..."), Resources.DataContainer_MoveNextHS, new EventHandler(this.menuItemUpdate_Click));
-            AddMenuItem(menuJobs, ml.ml_string(1243, "&Restore by address..."), null, new EventHandler(this.menuItemRestore_Click));
-            this.menuItemPicture = AddMenuItem(menuJobs, ml.ml_string(1244, "Start &picture..."), Resources.InsertPictureHS, new EventHandler(this.menuItemPicture_Click));
-            this.menuItemAutoConfiguration = AddMenuItem(menuJobs, ml.ml_string(1245, "&Auto-configuration..."), Resources.Import_small1, new EventHandler(this.menuItemAutoConfiguration_Click));
-            AddMenuItem(menuJobs, ml.ml_string(1246, "Res&tart device"), Resources.RestartHS, new EventHandler(this.menuItemReset_Click));
-            this.menuItemFunctionTest = AddMenuItem(menuTest, ml.ml_string(1247, "&Function test..."), Resources.FormRunHS, new EventHandler(this.menuItemFunctionTest_Click));
-            this.menuItemGoldenDeviceTest = AddMenuItem(menuTest, ml.ml_string(1248, "&Reference device test..."), Resources.BreakpointHS, new EventHandler(this.menuItemFunctionTest_Click));
-            this.menuItemOpenTestReport = AddMenuItem(menuTest, ml.ml_string(1249, "&Open test report..."), Resources.Book_StackOfReportsHS, new EventHandler(this.menuItemFunctionTest_Click));
-            this.menuItemTesterSelftest = AddMenuItem(menuTest, ml.ml_string(1250, "&Tester self test"), null, new EventHandler(this.menuItemTesterSelftest_Click));
-            this.menuItemLimitEditor = AddMenuItem(menuTest, ml.ml_string(1251, "&Limit editor..."), Resources.EditTableHS, new EventHandler(this.menuItemLimitEditor_Click));
-            AddMenuItem(menuHelp, ml.ml_string(1252, "&Licence..."), Resources.OptionsHS, new EventHandler(this.menuItemLicence_Click));
-            AddMenuItem(menuHelp, ml.ml_string(1253, "&About..."), Resources.info_icon, new EventHandler(this.menuItemAbout_Click));
+            AddMenuItem(menuDevices, "menuItemPrint", ml.ml_string(1238, "&Print list..."), Resources.PrintHS, new EventHandler(this.menuItemPrint_Click));
+            AddMenuItem(menuDevices, "menuItemExport", ml.ml_string(1239, "&Export list..."), Resources.saveHS, new EventHandler(this.menuItemExport_Click));
+            AddMenuItem(menuJobs, "menuItemConfigure", ml.ml_string(1240, "&Configure..."), Resources.PropertiesHS, new EventHandler(this.menuItemConfigure_Click));
+            AddMenuItem(menuJobs, "menuItemService", ml.ml_string(1241, "&Service data..."), Resources.Tools_small, new EventHandler(this.menuItemService_Click));
+            AddMenuItem(menuJobs, "menuItemUpdate", ml.ml_string(1242, "&Firmware update..."), Resources.DataContainer_MoveNextHS, new EventHandler(this.menuItemUpdate_Click));
+            AddMenuItem(menuJobs, "menuItemRestore", ml.ml_string(1243, "&Restore by address..."), null, new EventHandler(this.menuItemRestore_Click));
+            this.menuItemPicture = AddMenuItem(menuJobs, "menuItemPicture", ml.ml_string(1244, "Start &picture..."), Resources.InsertPictureHS, new EventHandler(this.menuItemPicture_Click));
+            this.menuItemAutoConfiguration = AddMenuItem(menuJobs, "menuItemAutoConfiguration", ml.ml_string(1245, "&Auto-configuration..."), Resources.Import_small1, new EventHandler(this.menuItemAutoConfiguration_Click));
+            AddMenuItem(menuJobs, "menuItemReset", ml.ml_string(1246, "Res&tart device"), Resources.RestartHS, new EventHandler(this.menuItemReset_Click));
+            this.menuItemFunctionTest = AddMenuItem(menuTest, "menuItemFunctionTest", ml.ml_string(1247, "&Function test..."), Resources.FormRunHS, new EventHandler(this.menuItemFunctionTest_Click));
+            this.menuItemGoldenDeviceTest = AddMenuItem(menuTest, "menuItemGoldenDeviceTest", ml.ml_string(1248, "&Reference device test..."), Resources.BreakpointHS, new EventHandler(this.menuItemFunctionTest_Click));
+            this.menuItemOpenTestReport = AddMenuItem(menuTest, "menuItemOpenTestReport", ml.ml_string(1249, "&Open test report..."), Resources.Book_StackOfReportsHS, new EventHandler(this.menuItemFunctionTest_Click));
+            this.menuItemTesterSelftest = AddMenuItem(menuTest, "menuItemTesterSelftest", ml.ml_string(1250, "&Tester self test"), null, new EventHandler(this.menuItemTesterSelftest_Click));
+            this.menuItemLimitEditor = AddMenuItem(menuTest, "menuItemLimitEditor", ml.ml_string(1251, "&Limit editor..."), Resources.EditTableHS, new EventHandler(this.menuItemLimitEditor_Click));
+            AddMenuItem(menuHelp, "menuItemLicence", ml.ml_string(1252, "&Licence..."), Resources.OptionsHS, new EventHandler(this.menuItemLicence_Click));
+            AddMenuItem(menuHelp, "menuItemAbout", ml.ml_string(1253, "&About..."), Resources.info_icon, new EventHandler(this.menuItemAbout_Click));
             // 
             // listViewBeacons
             // 
