@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using TaldaLia.Control;
+using TaldaLia.Device;
+using TaldaLia.Predefines;
+using TaldaLia.Scheduling;
+using TaldaLia.Scheduling.Tasks;
+using TaldaLia.UserInterface;
+using Xunit;
+
+namespace TaldaLia.Tests
+{
+    /// <summary>
+    /// The main window's jobs, each through its own menu handler, with no dongle and no licence.
+    /// Dialogs a job opens are answered and closed as they come up.
+    /// </summary>
+    [Collection(TestSetup.Collection)]
+    public class MainFormTests : IDisposable
+    {
+        private readonly MeltafenControl meltafenControl;
+        private readonly MainForm mainForm;
+        private readonly ListView listView;
+        private readonly List<ITask> startedTasks = new List<ITask>();
+        private readonly List<TaskCompletedEventArgs> completedTasks = new List<TaskCompletedEventArgs>();
+
+        public MainFormTests()
+        {
+            TestSetup.Init();
+            Program.Start();
+            meltafenControl = new MeltafenControl();
+            meltafenControl.TaskStartedEvent += (sender, e) => { lock (startedTasks) { startedTasks.Add(e.Task); } };
+            meltafenControl.TaskCompletedEvent += (sender, e) => { lock (completedTasks) { completedTasks.Add(e); } };
+            mainForm = new MainForm(meltafenControl);
+            mainForm.Show();
+            listView = (ListView)mainForm.Controls["listViewBeacons"];
+        }
+
+        public void Dispose()
+        {
+            mainForm.Close();
+            meltafenControl.Dispose();
+        }
+
+        private ToolStripItem MenuItem(string name)
+        {
+            return mainForm.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Select(menu => menu.DropDownItems[name]).Single(item => item != null);
+        }
+
+        private void Click(string menuItem, string handler = null)
+        {
+            ToolStripItem item = MenuItem(menuItem);
+            // The handler itself is called, so a job whose licence check denies it runs all the same.
+            mainForm.GetType().GetMethod((handler ?? menuItem) + "_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, new object[] { item, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Runs the job and answers each dialog it shows with the given result; returns the
+        /// dialogs' types in the order they came up.
+        /// </summary>
+        private static List<Form> Dialogs(Action job, DialogResult answer = DialogResult.Cancel)
+        {
+            List<Form> shown = new List<Form>();
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
+            {
+                timer.Interval = 50;
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !shown.Contains(f)).ToArray())
+                    {
+                        shown.Add(form);
+                        form.DialogResult = answer;
+                    }
+                };
+                timer.Start();
+                job();
+            }
+            return shown;
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; (i < 500) && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(condition());
+        }
+
+        private void WaitForTask<T>()
+        {
+            WaitFor(() => { lock (startedTasks) { return startedTasks.OfType<T>().Any(); } });
+        }
+
+        private Beacon AddVirtualDevice()
+        {
+            Click("menuItemAddVirtualDevice");
+            return meltafenControl.ActiveBeaconList.Last();
+        }
+
+        private void Select(Beacon beacon)
+        {
+            foreach (ListViewItemBeacon item in listView.Items)
+            {
+                item.Selected = (item.Beacon == beacon);
+            }
+        }
+
+        [Fact]
+        public void ListFollowsActiveBeaconListAcrossThreads()
+        {
+            Beacon beacon = new Beacon(0x11223344, true);
+            Thread thread = new Thread(() => meltafenControl.ActiveBeaconList.Add(beacon));
+            thread.Start();
+            thread.Join();
+            WaitFor(() => listView.Items.Count == 1);
+            Assert.Same(beacon, ((ListViewItemBeacon)listView.Items[0]).Beacon);
+
+            meltafenControl.ActiveBeaconList.Remove(beacon);
+            Assert.Equal(0, listView.Items.Count);
+        }
+
+        [Fact]
+        public void ColumnClickSortsAndReversesTheList()
+        {
+            meltafenControl.ActiveBeaconList.Add(new Beacon(0x00000002, true));
+            meltafenControl.ActiveBeaconList.Add(new Beacon(0x00000001, true));
+            MethodInfo onColumnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            onColumnClick.Invoke(listView, new object[] { new ColumnClickEventArgs(1) });
+            string first = listView.Items[0].SubItems[1].Text;
+            Assert.True(string.Compare(first, listView.Items[1].SubItems[1].Text, StringComparison.OrdinalIgnoreCase) <= 0);
+            onColumnClick.Invoke(listView, new object[] { new ColumnClickEventArgs(1) });
+            Assert.Equal(first, listView.Items[1].SubItems[1].Text);
+        }
+
+        [Fact]
+        public void SearchSwitchesOnAndOff()
+        {
+            Click("menuItemSearch");
+            Assert.True(meltafenControl.Search);
+            Click("menuItemSearch");
+            Assert.False(meltafenControl.Search);
+        }
+
+        [Fact]
+        public void DeviceAddedByAddressIsQueuedAndRemoved()
+        {
+            mainForm.AddDevice("1A2B3C4D");
+            Beacon beacon = meltafenControl.ActiveBeaconList.Search(0x1A2B3C4D);
+            Assert.NotNull(beacon);
+            WaitForTask<TaskBeaconAddDevice>();
+
+            Select(beacon);
+            Click("menuItemRemoveDevice");
+            Assert.Null(meltafenControl.ActiveBeaconList.Search(0x1A2B3C4D));
+            Assert.Equal(0, listView.Items.Count);
+        }
+
+        [Fact]
+        public void VirtualDevicesGetAConfiguration()
+        {
+            AddVirtualDevice();
+            AddVirtualDevice();
+            Assert.Equal(2, meltafenControl.ActiveBeaconList.Count(b => b.IsVirtual && (b.Configuration != null)));
+            Assert.Equal(2, listView.Items.Count);
+        }
+
+        [Fact]
+        public void FilterChoosesTheModel()
+        {
+            Click("menuItemFilterElement", "menuItemFilter");
+            Assert.Equal(DeviceModel.Element, meltafenControl.ActiveBeaconList.Filter);
+            Click("menuItemFilterAll", "menuItemFilter");
+            Assert.Equal(DeviceModel.Unknown, meltafenControl.ActiveBeaconList.Filter);
+        }
+
+        [Fact]
+        public void DeviceJobsOpenTheirScreenForTheSelectedDevices()
+        {
+            Beacon beacon = AddVirtualDevice();
+            Select(beacon);
+            meltafenControl.ActiveDongle.Configuration = new DongleConfig();
+
+            Assert.IsType<ConfigForm>(Dialogs(() => Click("menuItemConfigure"))[0]);
+            Assert.IsType<ServiceForm>(Dialogs(() => Click("menuItemService"))[0]);
+            Assert.IsType<UpdateForm>(Dialogs(() => Click("menuItemUpdate"))[0]);
+            Assert.IsType<UpdateForm>(Dialogs(() => Click("menuItemRestore"))[0]);
+            Assert.IsType<PictureDownloadForm>(Dialogs(() => Click("menuItemPicture"))[0]);
+            Assert.IsType<AutoConfigForm>(Dialogs(() => Click("menuItemAutoConfiguration"))[0]);
+        }
+
+        [Fact]
+        public void ServiceDataNeedsADongleThatAnswered()
+        {
+            Select(AddVirtualDevice());
+            Assert.Equal("MessageBoxForm", Dialogs(() => Click("menuItemService")).Single().GetType().Name);
+        }
+
+        [Fact]
+        public void RestartQueuesAResetForTheSelectedDevice()
+        {
+            mainForm.AddDevice("0A0B0C0D");
+            Select(meltafenControl.ActiveBeaconList.Search(0x0A0B0C0D));
+            Click("menuItemReset");
+            WaitForTask<TaskBeaconReset>();
+        }
+
+        [Fact]
+        public void FunctionTestsOpenTheTestScreen()
+        {
+            foreach (string item in new string[] { "menuItemFunctionTest", "menuItemGoldenDeviceTest", "menuItemOpenTestReport" })
+            {
+                Assert.IsType<FunctionTestForm>(Dialogs(() => Click(item, "menuItemFunctionTest"))[0]);
+            }
+        }
+
+        [Fact]
+        public void TesterSelftestReportsItsResult()
+        {
+            List<Form> dialogs = Dialogs(() =>
+            {
+                Click("menuItemTesterSelftest");
+                WaitFor(() => { lock (completedTasks) { return completedTasks.Any(c => c.Task is TaskTesterSelftest); } });
+                for (int i = 0; i < 50; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            });
+            Assert.NotEqual(Result.Success, completedTasks.First(c => c.Task is TaskTesterSelftest).Result);
+            Assert.Equal("MessageBoxForm", dialogs.Single().GetType().Name);
+        }
+
+        [Fact]
+        public void LimitEditorWritesTheLimitSetsBackOnOk()
+        {
+            LimitSetList limitSetList = new LimitSetList();
+            LimitSet limitSet = new LimitSet();
+            limitSet.HwVersion = new BeaconHwVersion(2);
+            limitSet.SwVersion = new SwVersion(4, 20);
+            limitSetList.Add(limitSet);
+            Setup.LimitSetList = limitSetList;
+            File.Delete(Setup.PredefinesFilePath);
+
+            Assert.IsType<LimitEditorForm>(Dialogs(() => Click("menuItemLimitEditor"), DialogResult.OK)[0]);
+            LimitSetList saved = new LimitSetList();
+            Assert.True(saved.Load(Setup.PredefinesFilePath));
+            Assert.Equal(limitSet.SwVersion.ToString(), saved[0].SwVersion.ToString());
+        }
+
+        [Fact]
+        public void ListIsPrintedAndExported()
+        {
+            Beacon beacon = new Beacon(0x12345678);
+            beacon.Information.SerialNumber = "SN-4711";
+            meltafenControl.ActiveBeaconList.Add(beacon);
+
+            Assert.IsType<PrintOptionsForm>(Dialogs(() => Click("menuItemPrint"), DialogResult.OK)[0]);
+            Assert.Contains("SN-4711", mainForm.GeneratePrintPage());
+
+            string path = Path.Combine(Setup.ListFolderPath, "list.xls");
+            Assert.True(mainForm.ExportList(path));
+            Assert.True(new FileInfo(path).Length > 0);
+        }
+
+        [Fact]
+        public void LicenceAndAboutScreens()
+        {
+            // Without a licence read from a dongle the licence screen closes itself at once.
+            Assert.Empty(Dialogs(() => Click("menuItemLicence")));
+            Assert.IsType<AboutForm>(Dialogs(() => Click("menuItemAbout"))[0]);
+        }
+
+        [Fact]
+        public void JobsDeniedByTheLicenceStayDisabled()
+        {
+            foreach (string item in new string[] { "menuItemPicture", "menuItemAutoConfiguration", "menuItemFunctionTest", "menuItemLimitEditor" })
+            {
+                Assert.False(MenuItem(item).Enabled);
+            }
+        }
+    }
+}
