@@ -119,10 +119,11 @@ namespace TaldaLia.Tests
                 mc.ActiveDongle.Licence = Dongle.LicenceTypes.OrganizationDongle;
                 Form form = null;
                 // closes any dialog the form opens (the emergency restore's "Remark" box), so that none blocks the test
+                Form[] earlier = Application.OpenForms.Cast<Form>().ToArray();
                 Timer closer = new Timer { Interval = 200 };
                 closer.Tick += (sender, e) =>
                 {
-                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != form && !earlier.Contains(f)).ToList())
                     {
                         popups.Add(form.GetType().Name + ": " + open.Text);
                         open.Close();
@@ -151,12 +152,12 @@ namespace TaldaLia.Tests
                 }
                 finally
                 {
-                    closer.Dispose();
                     if (form != null)
                     {
                         form.Close();
                         form.Dispose();
                     }
+                    closer.Dispose();
                     mc.Dispose();
                 }
             }
