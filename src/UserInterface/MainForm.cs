@@ -335,6 +335,15 @@ namespace TaldaLia.UserInterface
             }
         }
 
+        private void ShowFormForSelected(Func<BeaconList, Form> createForm)
+        {
+            BeaconList beaconList = SelectedBeacons();
+            if (beaconList.Count > 0)
+            {
+                ShowForm(createForm(beaconList));
+            }
+        }
+
         /// <summary>
         /// Jobs that read the dongle's configuration need a dongle that has answered.
         /// </summary>
@@ -438,29 +447,20 @@ namespace TaldaLia.UserInterface
 
         private void menuItemConfigure_Click(object sender, EventArgs e)
         {
-            BeaconList beaconList = SelectedBeacons();
-            if (beaconList.Count > 0)
-            {
-                ShowForm(new ConfigForm(meltafenControl, beaconList));
-            }
+            ShowFormForSelected(beaconList => new ConfigForm(meltafenControl, beaconList));
         }
 
         private void menuItemService_Click(object sender, EventArgs e)
         {
-            BeaconList beaconList = SelectedBeacons();
-            if ((beaconList.Count > 0) && DongleAnswered())
+            if (DongleAnswered())
             {
-                ShowForm(new ServiceForm(meltafenControl, beaconList));
+                ShowFormForSelected(beaconList => new ServiceForm(meltafenControl, beaconList));
             }
         }
 
         private void menuItemUpdate_Click(object sender, EventArgs e)
         {
-            BeaconList beaconList = SelectedBeacons();
-            if (beaconList.Count > 0)
-            {
-                ShowForm(new UpdateForm(meltafenControl, beaconList));
-            }
+            ShowFormForSelected(beaconList => new UpdateForm(meltafenControl, beaconList));
         }
 
         private void menuItemRestore_Click(object sender, EventArgs e)
@@ -470,11 +470,7 @@ namespace TaldaLia.UserInterface
 
         private void menuItemPicture_Click(object sender, EventArgs e)
         {
-            BeaconList beaconList = SelectedBeacons();
-            if (beaconList.Count > 0)
-            {
-                ShowForm(new PictureDownloadForm(meltafenControl, beaconList));
-            }
+            ShowFormForSelected(beaconList => new PictureDownloadForm(meltafenControl, beaconList));
         }
 
         private void menuItemAutoConfiguration_Click(object sender, EventArgs e)
