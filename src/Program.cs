@@ -20,6 +20,7 @@ namespace TaldaLia
 	public static class Program
 	{
 		private const string logFileName = "Log.txt";
+		private const string updateReportLogoFileName = "zennebex_logo_new.png";
 
 		[STAThread]
 		public static void Main()
@@ -44,8 +45,9 @@ namespace TaldaLia
 		}
 
 		/// <summary>
-		/// Loads settings, starts logging into the log folder and loads the limit sets. A limit set
-		/// file shipped beside the program is copied to the predefines folder of a new installation.
+		/// Loads settings, starts logging into the log folder and loads the limit sets. A new
+		/// installation gets the files shipped beside the program: the limit sets and the logo of
+		/// the update report.
 		/// </summary>
 		public static void Start()
 		{
@@ -59,11 +61,8 @@ namespace TaldaLia
 			BasicConfigurator.Configure(fileAppender);
 			log.Info("Program started");
 
-			string shippedPredefines = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Setup.PredefinesFilePath.Replace('\\', '/')));
-			if (!File.Exists(Setup.PredefinesFilePath) && File.Exists(shippedPredefines))
-			{
-				File.Copy(shippedPredefines, Setup.PredefinesFilePath);
-			}
+			Install(Setup.PredefinesFilePath);
+			Install(Setup.ApplicationDataFolderPath + "\\" + updateReportLogoFileName);
 			Setup.LimitSetList = new LimitSetList();
 			if (!Setup.LimitSetList.Load(Setup.PredefinesFilePath))
 			{
@@ -71,6 +70,15 @@ namespace TaldaLia
 			}
 
 			FormManager.Instance.Storage = new FormManagerStorage();
+		}
+
+		private static void Install(string path)
+		{
+			string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(path.Replace('\\', '/')));
+			if (!File.Exists(path) && File.Exists(shipped))
+			{
+				File.Copy(shipped, path);
+			}
 		}
 
 		/// <summary>
