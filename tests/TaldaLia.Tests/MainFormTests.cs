@@ -62,7 +62,7 @@ namespace TaldaLia.Tests
         /// Runs the job and answers each dialog it shows with the given result; returns the
         /// dialogs' types in the order they came up.
         /// </summary>
-        private static List<Form> Dialogs(Action job, DialogResult answer = DialogResult.Cancel)
+        private static List<Form> Dialogs(Action job, DialogResult answer = DialogResult.Cancel, Action<Form> use = null)
         {
             List<Form> shown = new List<Form>();
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
@@ -73,6 +73,10 @@ namespace TaldaLia.Tests
                     foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !shown.Contains(f)).ToArray())
                     {
                         shown.Add(form);
+                        if (use != null)
+                        {
+                            use(form);
+                        }
                         form.DialogResult = answer;
                     }
                 };
@@ -193,6 +197,15 @@ namespace TaldaLia.Tests
             Assert.IsType<UpdateForm>(Dialogs(() => Click("menuItemRestore"))[0]);
             Assert.IsType<PictureDownloadForm>(Dialogs(() => Click("menuItemPicture"))[0]);
             Assert.IsType<AutoConfigForm>(Dialogs(() => Click("menuItemAutoConfiguration"))[0]);
+        }
+
+        [Fact]
+        public void ConfigurationIsProgrammedIntoTheSelectedDevice()
+        {
+            Select(AddVirtualDevice());
+            Dialogs(() => Click("menuItemConfigure"), DialogResult.Cancel,
+                form => form.GetType().GetMethod("buttonProgram_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty }));
+            WaitForTask<TaskBeaconWriteConfiguration>();
         }
 
         [Fact]
