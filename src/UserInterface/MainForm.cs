@@ -503,14 +503,9 @@ namespace TaldaLia.UserInterface
             {
                 if (limitEditorForm.ShowDialog(this) == DialogResult.OK)
                 {
-                    SaveLimitSets();
+                    Setup.LimitSetList.Save(Setup.PredefinesFilePath);
                 }
             }
-        }
-
-        public static bool SaveLimitSets()
-        {
-            return Setup.LimitSetList.Save(Setup.PredefinesFilePath);
         }
 
         private void menuItemPrint_Click(object sender, EventArgs e)
