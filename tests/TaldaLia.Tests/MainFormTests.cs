@@ -58,34 +58,6 @@ namespace TaldaLia.Tests
             mainForm.GetType().GetMethod((handler ?? menuItem) + "_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mainForm, new object[] { item, EventArgs.Empty });
         }
 
-        /// <summary>
-        /// Runs the job and answers each dialog it shows with the given result; returns the
-        /// dialogs' types in the order they came up.
-        /// </summary>
-        private static List<Form> Dialogs(Action job, DialogResult answer = DialogResult.Cancel, Action<Form> use = null)
-        {
-            List<Form> shown = new List<Form>();
-            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
-            {
-                timer.Interval = 50;
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !shown.Contains(f)).ToArray())
-                    {
-                        shown.Add(form);
-                        if (use != null)
-                        {
-                            use(form);
-                        }
-                        form.DialogResult = answer;
-                    }
-                };
-                timer.Start();
-                job();
-            }
-            return shown;
-        }
-
         private static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; (i < 500) && !condition(); i++)
@@ -191,19 +163,19 @@ namespace TaldaLia.Tests
             Select(beacon);
             meltafenControl.ActiveDongle.Configuration = new DongleConfig();
 
-            Assert.IsType<ConfigForm>(Dialogs(() => Click("menuItemConfigure"))[0]);
-            Assert.IsType<ServiceForm>(Dialogs(() => Click("menuItemService"))[0]);
-            Assert.IsType<UpdateForm>(Dialogs(() => Click("menuItemUpdate"))[0]);
-            Assert.IsType<UpdateForm>(Dialogs(() => Click("menuItemRestore"))[0]);
-            Assert.IsType<PictureDownloadForm>(Dialogs(() => Click("menuItemPicture"))[0]);
-            Assert.IsType<AutoConfigForm>(Dialogs(() => Click("menuItemAutoConfiguration"))[0]);
+            Assert.IsType<ConfigForm>(TestSetup.Dialogs(() => Click("menuItemConfigure"))[0]);
+            Assert.IsType<ServiceForm>(TestSetup.Dialogs(() => Click("menuItemService"))[0]);
+            Assert.IsType<UpdateForm>(TestSetup.Dialogs(() => Click("menuItemUpdate"))[0]);
+            Assert.IsType<UpdateForm>(TestSetup.Dialogs(() => Click("menuItemRestore"))[0]);
+            Assert.IsType<PictureDownloadForm>(TestSetup.Dialogs(() => Click("menuItemPicture"))[0]);
+            Assert.IsType<AutoConfigForm>(TestSetup.Dialogs(() => Click("menuItemAutoConfiguration"))[0]);
         }
 
         [Fact]
         public void ConfigurationIsProgrammedIntoTheSelectedDevice()
         {
             Select(AddVirtualDevice());
-            Dialogs(() => Click("menuItemConfigure"), DialogResult.Cancel,
+            TestSetup.Dialogs(() => Click("menuItemConfigure"), DialogResult.Cancel,
                 form => form.GetType().GetMethod("buttonProgram_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty }));
             WaitForTask<TaskBeaconWriteConfiguration>();
         }
@@ -212,7 +184,7 @@ namespace TaldaLia.Tests
         public void ServiceDataNeedsADongleThatAnswered()
         {
             Select(AddVirtualDevice());
-            Assert.Equal("MessageBoxForm", Dialogs(() => Click("menuItemService")).Single().GetType().Name);
+            Assert.Equal("MessageBoxForm", TestSetup.Dialogs(() => Click("menuItemService")).Single().GetType().Name);
         }
 
         [Fact]
@@ -229,14 +201,14 @@ namespace TaldaLia.Tests
         {
             foreach (string item in new string[] { "menuItemFunctionTest", "menuItemGoldenDeviceTest", "menuItemOpenTestReport" })
             {
-                Assert.IsType<FunctionTestForm>(Dialogs(() => Click(item, "menuItemFunctionTest"))[0]);
+                Assert.IsType<FunctionTestForm>(TestSetup.Dialogs(() => Click(item, "menuItemFunctionTest"))[0]);
             }
         }
 
         [Fact]
         public void TesterSelftestReportsItsResult()
         {
-            List<Form> dialogs = Dialogs(() =>
+            List<Form> dialogs = TestSetup.Dialogs(() =>
             {
                 Click("menuItemTesterSelftest");
                 WaitFor(() => { lock (completedTasks) { return completedTasks.Any(c => c.Task is TaskTesterSelftest); } });
@@ -261,7 +233,7 @@ namespace TaldaLia.Tests
             Setup.LimitSetList = limitSetList;
             File.Delete(Setup.PredefinesFilePath);
 
-            Assert.IsType<LimitEditorForm>(Dialogs(() => Click("menuItemLimitEditor"), DialogResult.OK)[0]);
+            Assert.IsType<LimitEditorForm>(TestSetup.Dialogs(() => Click("menuItemLimitEditor"), DialogResult.OK)[0]);
             LimitSetList saved = new LimitSetList();
             Assert.True(saved.Load(Setup.PredefinesFilePath));
             Assert.Equal(limitSet.SwVersion.ToString(), saved[0].SwVersion.ToString());
@@ -274,7 +246,7 @@ namespace TaldaLia.Tests
             beacon.Information.SerialNumber = "SN-4711";
             meltafenControl.ActiveBeaconList.Add(beacon);
 
-            Assert.IsType<PrintOptionsForm>(Dialogs(() => Click("menuItemPrint"), DialogResult.OK)[0]);
+            Assert.IsType<PrintOptionsForm>(TestSetup.Dialogs(() => Click("menuItemPrint"), DialogResult.OK)[0]);
             Assert.Contains("SN-4711", mainForm.GeneratePrintPage());
 
             string path = Path.Combine(Setup.ListFolderPath, "list.xls");
@@ -286,8 +258,8 @@ namespace TaldaLia.Tests
         public void LicenceAndAboutScreens()
         {
             // Without a licence read from a dongle the licence screen closes itself at once.
-            Assert.Empty(Dialogs(() => Click("menuItemLicence")));
-            Assert.IsType<AboutForm>(Dialogs(() => Click("menuItemAbout"))[0]);
+            Assert.Empty(TestSetup.Dialogs(() => Click("menuItemLicence")));
+            Assert.IsType<AboutForm>(TestSetup.Dialogs(() => Click("menuItemAbout"))[0]);
         }
 
         [Fact]

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
-using TaldaLia.UserInterface;
 using Xunit;
 
 namespace TaldaLia.Tests
@@ -23,7 +21,7 @@ namespace TaldaLia.Tests
             Setup.Save();
             File.Delete(Setup.PredefinesFilePath);
 
-            Assert.Equal(new[] { "MainForm" }, RunMain());
+            Assert.Equal(new[] { "MainForm" }, TestSetup.Dialogs(Program.Main).Select(form => form.GetType().Name));
             Assert.True(Directory.Exists(Setup.ListFolderPath));
             Assert.True(Directory.Exists(Setup.TestReportFolderPath));
             Assert.Single(Setup.LimitSetList);
@@ -39,30 +37,7 @@ namespace TaldaLia.Tests
             Setup.Configuration.SetBool("/Configuration/License/Agreed", false);
             Setup.Save();
 
-            Assert.Equal(new[] { "DisclaimerForm" }, RunMain());
-        }
-
-        /// <summary>
-        /// Runs Main and closes each window it opens; returns the windows' type names.
-        /// </summary>
-        private static string[] RunMain()
-        {
-            System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
-            using (Timer timer = new Timer())
-            {
-                timer.Interval = 100;
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => (f is MainForm) || (f is DisclaimerForm)).ToArray())
-                    {
-                        shown.Add(form.GetType().Name);
-                        form.Close();
-                    }
-                };
-                timer.Start();
-                Program.Main();
-            }
-            return shown.ToArray();
+            Assert.Equal(new[] { "DisclaimerForm" }, TestSetup.Dialogs(Program.Main).Select(form => form.GetType().Name));
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace TaldaLia.Tests
@@ -46,6 +49,39 @@ namespace TaldaLia.Tests
                 AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(folder, true); } catch (Exception) { } };
                 root = folder;
             }
+        }
+
+        /// <summary>
+        /// Runs the job and answers each window it brings up with the given result (a window
+        /// not shown as a dialog is closed); returns the windows in the order they came up.
+        /// </summary>
+        public static List<Form> Dialogs(Action job, DialogResult answer = DialogResult.Cancel, Action<Form> use = null)
+        {
+            Form[] earlier = Application.OpenForms.Cast<Form>().ToArray();
+            List<Form> shown = new List<Form>();
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 50;
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !earlier.Contains(f) && !shown.Contains(f)).ToArray())
+                    {
+                        shown.Add(form);
+                        if (use != null)
+                        {
+                            use(form);
+                        }
+                        form.DialogResult = answer;
+                        if (!form.Modal)
+                        {
+                            form.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                job();
+            }
+            return shown;
         }
     }
 
