@@ -21,6 +21,8 @@ namespace TaldaLia
 	{
 		private const string logFileName = "Log.txt";
 		private const string updateReportLogoFileName = "zennebex_logo_new.png";
+		private const string agreementBasicFileName = "AgreementBasiceng.htm";
+		private const string agreementProFileName = "AgreementProeng.htm";
 
 		[STAThread]
 		public static void Main()
@@ -46,8 +48,8 @@ namespace TaldaLia
 
 		/// <summary>
 		/// Loads settings, starts logging into the log folder and loads the limit sets. A new
-		/// installation gets the files shipped beside the program: the limit sets and the logo of
-		/// the update report.
+		/// installation gets the files shipped beside the program: the limit sets, the logo of the
+		/// update report and the English Basic and Pro licence agreement pages.
 		/// </summary>
 		public static void Start()
 		{
@@ -63,6 +65,8 @@ namespace TaldaLia
 
 			Install(Setup.PredefinesFilePath);
 			Install(Setup.ApplicationDataFolderPath + "\\" + updateReportLogoFileName);
+			Install(Setup.ApplicationDataFolderPath + "\\" + agreementBasicFileName);
+			Install(Setup.ApplicationDataFolderPath + "\\" + agreementProFileName);
 			Setup.LimitSetList = new LimitSetList();
 			if (!Setup.LimitSetList.Load(Setup.PredefinesFilePath))
 			{
