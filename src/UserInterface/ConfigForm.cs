@@ -1262,6 +1262,7 @@ namespace TaldaLia.UserInterface
                 {
                     // A Default profile is shown as Advanced. If that section is then written, it
                     // goes out as Advanced, not Default.
+                    case BeaconConfig.Profiles.Advanced:
                     case BeaconConfig.Profiles.Default:
                         this.radioButtonProfileAdvanced.Checked = true;
                         break;

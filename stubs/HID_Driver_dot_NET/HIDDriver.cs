@@ -1,6 +1,6 @@
 // Stand-in for the vendor USB HID driver assembly HID_Driver_dot_NET (class HIDDriver), which no
 // package source serves. It holds only the members the program calls and hands the device work on
-// to HidSharp.
+// to HidSharp, or, with DEVICE_STANDIN=1, to the simulated devices of stubs/DeviceStandIn.
 using System;
 using System.IO;
 using System.Linq;
@@ -26,6 +26,7 @@ namespace HID_Driver_dot_NET
 
         private readonly object streamLock = new object();
         private HidStream stream;
+        private DeviceStandIn.Port standIn;
         private int maxInputReportLength;
         private int maxOutputReportLength;
 
@@ -71,7 +72,7 @@ namespace HID_Driver_dot_NET
             {
                 lock (streamLock)
                 {
-                    return stream != null;
+                    return (standIn != null) ? standIn.DeviceConnected : (stream != null);
                 }
             }
         }
@@ -81,11 +82,25 @@ namespace HID_Driver_dot_NET
         /// first. deviceCount picks which of several matching devices is opened, counted from 1
         /// (0 means the first one, like 1). overlapped is accepted for the callers' sake: HidSharp
         /// streams serve blocking calls from any thread, so it changes nothing. Returns false, and
-        /// throws nothing, when no such device exists or it cannot be opened.
+        /// throws nothing, when no such device exists or it cannot be opened. With DEVICE_STANDIN=1
+        /// the simulated device with these ids is opened, where there is one.
         /// </summary>
         public bool Connect(ushort vendorId, ushort productId, ushort deviceCount, bool overlapped)
         {
             Close();
+
+            if (DeviceStandIn.StandIn.Enabled)
+            {
+                DeviceStandIn.Port port = DeviceStandIn.StandIn.Open(vendorId, productId);
+                lock (streamLock)
+                {
+                    standIn = port;
+                }
+                if (port != null)
+                {
+                    return true;
+                }
+            }
 
             try
             {
@@ -125,11 +140,17 @@ namespace HID_Driver_dot_NET
         {
             bytesRead = 0;
             HidStream current;
+            DeviceStandIn.Port port;
             int length;
             lock (streamLock)
             {
+                port = standIn;
                 current = stream;
                 length = maxInputReportLength;
+            }
+            if (port != null)
+            {
+                return port.Read(out bytesRead);
             }
             if (current == null || length <= 0)
                 return new byte[0];
@@ -161,11 +182,18 @@ namespace HID_Driver_dot_NET
         public void Write(byte[] buffer)
         {
             HidStream current;
+            DeviceStandIn.Port port;
             int length;
             lock (streamLock)
             {
+                port = standIn;
                 current = stream;
                 length = maxOutputReportLength;
+            }
+            if (port != null)
+            {
+                port.Write(buffer);
+                return;
             }
             if (current == null)
                 throw new InvalidOperationException("HID device is not connected.");
@@ -192,6 +220,11 @@ namespace HID_Driver_dot_NET
             HidStream current;
             lock (streamLock)
             {
+                if (standIn != null)
+                {
+                    standIn.Close();
+                    standIn = null;
+                }
                 current = stream;
             }
             if (current != null)

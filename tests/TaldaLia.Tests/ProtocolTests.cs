@@ -14,8 +14,10 @@ namespace TaldaLia.Tests
     /// <summary>
     /// Replies go in where the HID receive thread hands its reads on (HidWrapper.DataReceived),
     /// while a command waits in Execute. With no device to send to, each command stands in for
-    /// the device: its Send hands in the reply instead of writing the request.
+    /// the device: its Send hands in the reply instead of writing the request. The receive path is
+    /// shared with the device tests, so they do not run side by side.
     /// </summary>
+    [Collection(TestSetup.Collection)]
     public class ProtocolTests
     {
         private const uint beaconMac = 0x4D012345;

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using TaldaLia.Control;
+using TaldaLia.Device;
+using TaldaLia.HID;
+using TaldaLia.Scheduling;
+using TaldaLia.Scheduling.Tasks;
+using TaldaLia.UserInterface;
+using Xunit;
+
+namespace TaldaLia.Tests
+{
+    /// <summary>
+    /// The device jobs through MeltafenControl, as the main window starts them, against the
+    /// simulated dongle and beacons (DEVICE_STANDIN=1).
+    /// </summary>
+    [Collection(TestSetup.Collection)]
+    public class DeviceTests : IDisposable
+    {
+        private readonly MeltafenControl meltafenControl;
+        private readonly List<TaskCompletedEventArgs> completedTasks = new List<TaskCompletedEventArgs>();
+
+        public DeviceTests()
+        {
+            TestSetup.Init();
+            // CloseCommunication closes the drivers 100 ms later: an earlier test's must not close
+            // this test's dongle.
+            Thread.Sleep(200);
+            Environment.SetEnvironmentVariable("DEVICE_STANDIN", "1");
+            meltafenControl = new MeltafenControl();
+            meltafenControl.TaskCompletedEvent += (sender, e) => { lock (completedTasks) { completedTasks.Add(e); } };
+            Assert.True(meltafenControl.OpenCommunication());
+            Completed<TaskDongleReadConfiguration>(0);
+        }
+
+        public void Dispose()
+        {
+            meltafenControl.Dispose();
+            // The drivers close a moment after CloseCommunication.
+            WaitFor(() => !HidWrapper.Instance().DeviceConnected);
+            Environment.SetEnvironmentVariable("DEVICE_STANDIN", null);
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; (i < 1500) && !condition(); i++)
+            {
+                Thread.Sleep(20);
+            }
+            Assert.True(condition());
+        }
+
+        private int CompletedCount
+        {
+            get { lock (completedTasks) { return completedTasks.Count; } }
+        }
+
+        /// <summary>
+        /// Waits for the first task of type T completed after the first 'after' completions and
+        /// asserts that it succeeded.
+        /// </summary>
+        private T Completed<T>(int after, Func<T, bool> match = null) where T : ITask
+        {
+            TaskCompletedEventArgs completed = null;
+            WaitFor(() =>
+            {
+                lock (completedTasks)
+                {
+                    completed = completedTasks.Skip(after).FirstOrDefault(e => (e.Task is T) && ((match == null) || match((T)e.Task)));
+                }
+                return completed != null;
+            });
+            Assert.Equal(Result.Success, completed.Result);
+            return (T)completed.Task;
+        }
+
+        /// <summary>
+        /// Search on until the beacons are listed, then off, as the Search menu item does; returns
+        /// them once their information is read.
+        /// </summary>
+        private List<Beacon> Search()
+        {
+            meltafenControl.Search = true;
+            WaitFor(() => meltafenControl.ActiveBeaconList.Count == 3);
+            meltafenControl.Search = false;
+            WaitFor(() => meltafenControl.ActiveBeaconList.All(beacon => beacon.Information.IsValid(BeaconInformation.DataSelectionSwVersion | BeaconInformation.DataSelectionSerialNumber)));
+            return meltafenControl.ActiveBeaconList.ToList();
+        }
+
+        /// <summary>
+        /// Brings the beacon's next cyclic read forward to now, as a mode indication does.
+        /// </summary>
+        private void ReadNow(Beacon beacon)
+        {
+            beacon.TaskReadInformation.StartTime = DateTime.UtcNow;
+        }
+
+        private Beacon ConfiguredPulse()
+        {
+            Beacon beacon = Search().First(b => b.Model == DeviceModel.Pulse);
+            WaitFor(() => beacon.Configuration != null);
+            return beacon;
+        }
+
+        [Fact]
+        public void StartFindsTheDongleWithTheUnknownLicence()
+        {
+            Dongle dongle = meltafenControl.ActiveDongle;
+            Assert.Equal(Dongle.LicenceTypes.LicenceUnknown, dongle.Licence);
+            Assert.Equal(10, dongle.DongleSerialNb.Length);
+            Assert.NotNull(dongle.DongleSwVersion);
+            Assert.Equal(10, dongle.Configuration.GoldenDeviceSerialNb.Length);
+            Assert.Empty(typeof(Dongle).GetProperties().Where(p => p.Name.StartsWith("LicenceCheck") && (bool)p.GetValue(dongle)));
+        }
+
+        [Fact]
+        public void SearchListsTheBeacons()
+        {
+            List<Beacon> beacons = Search();
+            Assert.Equal(2, beacons.Count(beacon => beacon.Model == DeviceModel.Pulse));
+            Assert.Equal(1, beacons.Count(beacon => beacon.Model == DeviceModel.Element));
+            Assert.Equal(3, beacons.Select(beacon => beacon.Information.SerialNumber).Distinct().Count());
+            Assert.All(beacons, beacon => Assert.InRange(beacon.Information.BatteryLevel, 1, 100));
+        }
+
+        [Fact]
+        public void OwnerProgrammedIntoABeaconReadsBack()
+        {
+            Beacon beacon = ConfiguredPulse();
+            BeaconConfig configuration = beacon.Configuration;
+            string owner = "Owner " + Environment.TickCount % 100000;
+            configuration.Owner = owner;
+            configuration.Profile = BeaconConfig.Profiles.Advanced;
+            int after = CompletedCount;
+            meltafenControl.WriteBeaconConfiguration(beacon, configuration, BeaconConfig.DataSelectionOwner | BeaconConfig.DataSelectionProfile);
+            Completed<TaskBeaconWriteConfiguration>(after);
+
+            after = CompletedCount;
+            beacon.Configuration = null;
+            ReadNow(beacon);
+            Completed<TaskBeaconReadConfiguration>(after);
+            Assert.Equal(owner, beacon.Configuration.Owner);
+            Assert.Equal(BeaconConfig.Profiles.Advanced, beacon.Configuration.Profile);
+
+            // The settings screen opened again shows them.
+            BeaconList selected = new BeaconList(false);
+            selected.Add(beacon);
+            using (ConfigForm form = new ConfigForm(meltafenControl, selected))
+            {
+                FieldInfo advanced = typeof(ConfigForm).GetField("radioButtonProfileAdvanced", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.True(((RadioButton)advanced.GetValue(form)).Checked);
+            }
+        }
+
+        [Fact]
+        public void ClearedServiceLogReadsBackEmpty()
+        {
+            Beacon beacon = ConfiguredPulse();
+            Assert.NotEmpty(beacon.Information.BeaconServiceLogList);
+            int after = CompletedCount;
+            meltafenControl.ClearBeaconInformation(beacon, BeaconInformation.DataSelectionServiceLogList);
+            Completed<TaskBeaconClearInformation>(after);
+
+            after = CompletedCount;
+            beacon.Information.Invalidate(BeaconInformation.DataSelectionServiceLogList);
+            ReadNow(beacon);
+            Completed<TaskBeaconReadInformation>(after, task => (task.DataSelection & BeaconInformation.DataSelectionServiceLogList) != 0);
+            Assert.Equal(0, beacon.Information.BeaconServiceLogList.Count);
+        }
+
+        [Fact]
+        public void RestartCompletes()
+        {
+            Beacon beacon = Search().First();
+            int after = CompletedCount;
+            meltafenControl.ResetBeacon(beacon);
+            Completed<TaskBeaconReset>(after);
+        }
+    }
+}
