@@ -1,6 +1,7 @@
 // Stand-in for a beacon (not attached here) in the simulated dongle's radio range: it answers the
 // NBVMON frames the program sends it over LLC from the state it keeps (parameters, versions,
-// battery, self test, mode, service and vital logs).
+// battery, self test, mode, service and vital logs), and its bootloader takes firmware updates
+// and start pictures.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,31 @@ namespace DeviceStandIn
     {
         private const byte TypeMonitorOutput = 0x00;
         private const byte TypeMonitorInput = 0x01;
+        private const byte TypeUpgradeStart = 0xE2;
+        private const byte TypeUpgradeData = 0xE4;
+        private const byte TypeUpgradeFinished = 0xE6;
+        private const byte TypeUpgradeAbort = 0xE8;
+        private const byte TypeBinaryStart = 0xE9;
+        private const byte TypeBinaryData = 0xEB;
+        private const byte TypeBinaryFinished = 0xED;
+        private const byte TypeBinaryAbort = 0xEF;
+
+        /// <summary>
+        /// Answer codes of the bootloader's acknowledgements.
+        /// </summary>
+        private const byte LoaderOk = 0x00;
+        private const byte LoaderRefused = 0x01;
+        private const byte LoaderCrcError = 0x0E;
+
+        private const int PacketDataLength = 22;
+        private const byte StartupImage = 0;
+        private const int PictureMaxLength = 2048;
+
+        /// <summary>
+        /// Written 1 before a restart, the beacon starts in its bootloader.
+        /// </summary>
+        private const uint UpdateOnRestartParameter = 513;
+        public const byte ModeBootLoader = 0x0C;
 
         private const byte Reset = 0x00;
         private const byte MemoryRead = 0x03;
@@ -86,6 +112,13 @@ namespace DeviceStandIn
         private int batteryPercent;
         private int batteryMillivolts;
         private bool accelerationTrace;
+        private bool inBootloader;
+        private List<byte> upgradeImage;
+        private byte upgradeSequence;
+        private List<byte> pictureImage;
+        private int pictureLength;
+        private byte pictureSequence;
+        private byte[] startupPicture;
 
         /// <summary>
         /// A beacon made on the given day, switched on, in transmit mode, with a few service and
@@ -125,14 +158,19 @@ namespace DeviceStandIn
 
         /// <summary>
         /// One LLC frame for this beacon: type and the 23 bytes after the address. Returns the
-        /// answers, each as type followed by 23 bytes.
+        /// answers, each as type followed by 23 bytes. In its bootloader the beacon answers only the
+        /// firmware upgrade messages.
         /// </summary>
         public List<byte[]> Receive(byte type, byte[] data)
         {
             List<byte[]> replies = new List<byte[]>();
-            if ((type == TypeMonitorInput) && (Bytes.Lrc(data, 0, 22) == data[22]))
+            if (inBootloader)
             {
-                Message request = Message.Parse(data, 0);
+                Upgrade(type, data, replies);
+            }
+            else if (type == TypeMonitorInput)
+            {
+                Message request = (Bytes.Lrc(data, 0, 22) == data[22]) ? Message.Parse(data, 0) : null;
                 if (request != null)
                 {
                     foreach (Message reply in Monitor(request))
@@ -141,7 +179,166 @@ namespace DeviceStandIn
                     }
                 }
             }
+            else
+            {
+                Picture(type, data, replies);
+            }
             return replies;
+        }
+
+        /// <summary>
+        /// The bootloader: start (answered with the running version and the hardware index), data
+        /// packets of 22 bytes by sequence number, finish with the CRC-16 over every packet
+        /// received and the code size. A good image is started: the beacon then runs the version
+        /// the image names in its first eight bytes ("MMmm" and the build, ASCII digits).
+        /// </summary>
+        private void Upgrade(byte type, byte[] data, List<byte[]> replies)
+        {
+            switch (type)
+            {
+                case TypeUpgradeStart:
+                    upgradeImage = new List<byte>();
+                    upgradeSequence = 0;
+                    byte[] version = Bytes.Ascii(major.ToString("00") + minor.ToString("00"), 4);
+                    replies.Add(Loader(type + 1, data[0], LoaderOk, version[0], version[1], version[2], version[3], 0, (byte)hardwareIndex));
+                    break;
+                case TypeUpgradeData:
+                    if (upgradeImage == null)
+                    {
+                        return;
+                    }
+                    if (data[0] == upgradeSequence)
+                    {
+                        for (int i = 1; i <= PacketDataLength; i++)
+                        {
+                            upgradeImage.Add(data[i]);
+                        }
+                        upgradeSequence++;
+                    }
+                    else if (data[0] != (byte)(upgradeSequence - 1))
+                    {
+                        upgradeImage = null;
+                        replies.Add(Loader(TypeUpgradeAbort, 1, 0x0F));
+                        return;
+                    }
+                    replies.Add(Loader(type + 1, 0, data[0]));
+                    break;
+                case TypeUpgradeFinished:
+                    if (upgradeImage == null)
+                    {
+                        return;
+                    }
+                    byte[] image = upgradeImage.ToArray();
+                    uint size = Bytes.ReadUInt32BigEndian(data, 4);
+                    if ((Bytes.Crc16(image, image.Length) != ((data[1] << 8) | data[2])) || (size > image.Length))
+                    {
+                        replies.Add(Loader(type + 1, data[0], LoaderCrcError));
+                    }
+                    else if (!StartFirmware(image))
+                    {
+                        replies.Add(Loader(type + 1, data[0], LoaderRefused));
+                    }
+                    else
+                    {
+                        replies.Add(Loader(type + 1, data[0], LoaderOk));
+                    }
+                    upgradeImage = null;
+                    break;
+                case TypeUpgradeAbort:
+                    upgradeImage = null;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes the version record at the start of a received image and leaves the bootloader;
+        /// false when the image carries none.
+        /// </summary>
+        private bool StartFirmware(byte[] image)
+        {
+            int[] digits = new int[8];
+            for (int i = 0; i < digits.Length; i++)
+            {
+                if ((image.Length <= i) || (image[i] < '0') || (image[i] > '9'))
+                {
+                    return false;
+                }
+                digits[i] = image[i] - '0';
+            }
+            major = digits[0] * 10 + digits[1];
+            minor = digits[2] * 10 + digits[3];
+            build = digits[4] * 1000 + digits[5] * 100 + digits[6] * 10 + digits[7];
+            inBootloader = false;
+            Mode = ModeTransmitNormal;
+            return true;
+        }
+
+        /// <summary>
+        /// The start picture: start with type and length, data packets of 22 bytes by sequence
+        /// number, finish with the CRC-16 over the picture's bytes. The beacon keeps the picture.
+        /// </summary>
+        private void Picture(byte type, byte[] data, List<byte[]> replies)
+        {
+            switch (type)
+            {
+                case TypeBinaryStart:
+                    int length = (int)Bytes.ReadUInt32BigEndian(data, 3);
+                    bool accepted = (data[1] == StartupImage) && (length > 0) && (length <= PictureMaxLength);
+                    pictureImage = accepted ? new List<byte>() : null;
+                    pictureLength = length;
+                    pictureSequence = 0;
+                    replies.Add(Loader(type + 1, data[0], accepted ? LoaderOk : LoaderRefused));
+                    break;
+                case TypeBinaryData:
+                    if (pictureImage == null)
+                    {
+                        return;
+                    }
+                    if (data[0] == pictureSequence)
+                    {
+                        for (int i = 1; (i <= PacketDataLength) && (pictureImage.Count < pictureLength); i++)
+                        {
+                            pictureImage.Add(data[i]);
+                        }
+                        pictureSequence++;
+                    }
+                    else if (data[0] != (byte)(pictureSequence - 1))
+                    {
+                        pictureImage = null;
+                        replies.Add(Loader(TypeBinaryAbort, 1, 0x0F));
+                        return;
+                    }
+                    replies.Add(Loader(type + 1, 0, data[0]));
+                    break;
+                case TypeBinaryFinished:
+                    if (pictureImage == null)
+                    {
+                        return;
+                    }
+                    byte[] picture = pictureImage.ToArray();
+                    bool good = (picture.Length == pictureLength) && (Bytes.Crc16(picture, picture.Length) == ((data[1] << 8) | data[2]));
+                    if (good)
+                    {
+                        startupPicture = picture;
+                    }
+                    replies.Add(Loader(type + 1, data[0], good ? LoaderOk : LoaderCrcError));
+                    pictureImage = null;
+                    break;
+                case TypeBinaryAbort:
+                    pictureImage = null;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// A bootloader message: type, then its bytes, zero padded to 23.
+        /// </summary>
+        private static byte[] Loader(int type, params byte[] data)
+        {
+            byte[] message = new byte[24];
+            message[0] = (byte)type;
+            data.CopyTo(message, 1);
+            return message;
         }
 
         private List<Message> Monitor(Message request)
@@ -298,12 +495,20 @@ namespace DeviceStandIn
         }
 
         /// <summary>
-        /// A restart ends in transmit mode again.
+        /// A restart ends in transmit mode again, or in the bootloader when an update on restart
+        /// was asked for.
         /// </summary>
         private void Restart()
         {
+            byte[] updateOnRestart;
             accelerationTrace = false;
             Mode = ModeTransmitNormal;
+            if (parameters.TryGetValue(UpdateOnRestartParameter, out updateOnRestart) && (updateOnRestart.Length > 0) && (updateOnRestart[0] == 1))
+            {
+                parameters[UpdateOnRestartParameter] = new byte[] { 0 };
+                inBootloader = true;
+                Mode = ModeBootLoader;
+            }
         }
     }
 }

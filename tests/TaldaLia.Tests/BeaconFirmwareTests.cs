@@ -10,23 +10,25 @@ namespace TaldaLia.Tests
     public class BeaconFirmwareTests
     {
         /// <summary>
-        /// A version 2 file as BeaconFirmware reads it: the 100-byte header (CRC32 at 92 over
-        /// byte 100 to the end, first element at 96), then the element chain ImageStart,
-        /// ImageHwIndex 3, ImageData of 4 code bytes, ImageEnd.
+        /// A version 2 file as BeaconFirmware reads it: the 100-byte header (version, release date
+        /// 01.06.2026, model, no licence, CRC32 at 92 over byte 100 to the end, first element at
+        /// 96), then the element chain ImageStart, ImageHwIndex, ImageData holding the code,
+        /// ImageEnd.
         /// </summary>
-        private static byte[] FirmwareFile()
+        internal static byte[] FirmwareFile(string version, DeviceModel model, byte hardwareIndex, byte[] code)
         {
-            byte[] file = new byte[156];
+            int end = 140 + code.Length;
+            byte[] file = new byte[end + 12];
             Put(file, 0, 2);
-            Encoding.ASCII.GetBytes("0420" + "01062026").CopyTo(file, 4);
-            Put(file, 24, (uint)DeviceModel.Element);
+            Encoding.ASCII.GetBytes(version + "01062026").CopyTo(file, 4);
+            Put(file, 24, (uint)model);
             Put(file, 96, 100);
             Element(file, 100, 1, 0, 112);
             Element(file, 112, 2, 1, 128);
-            file[124] = 3;
-            Element(file, 128, 3, 4, 144);
-            new byte[] { 0xDE, 0xAD, 0xBE, 0xEF }.CopyTo(file, 140);
-            Element(file, 144, 4, 0, 0xFFFFFFFF);
+            file[124] = hardwareIndex;
+            Element(file, 128, 3, (uint)code.Length, (uint)end);
+            code.CopyTo(file, 140);
+            Element(file, end, 4, 0, 0xFFFFFFFF);
             Put(file, 92, CRC32.Calculate(file, 100, file.Length - 100));
             return file;
         }
@@ -46,7 +48,7 @@ namespace TaldaLia.Tests
         [Fact]
         public void FileWithMatchingCrcLoadsAndChangedByteIsRefused()
         {
-            byte[] file = FirmwareFile();
+            byte[] file = FirmwareFile("0420", DeviceModel.Element, 3, new byte[] { 0xDE, 0xAD, 0xBE, 0xEF });
             string path = Path.GetTempFileName();
             try
             {

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using TaldaLia.Control;
@@ -170,6 +173,92 @@ namespace TaldaLia.Tests
             ReadNow(beacon);
             Completed<TaskBeaconReadInformation>(after, task => (task.DataSelection & BeaconInformation.DataSelectionServiceLogList) != 0);
             Assert.Equal(0, beacon.Information.BeaconServiceLogList.Count);
+        }
+
+        /// <summary>
+        /// A firmware update as UpdateForm starts it, with a file in BeaconFirmware's format: the
+        /// beacon then reports the version of the image it received.
+        /// </summary>
+        [Fact]
+        public void UpdateToANewVersionReadsBack()
+        {
+            Beacon beacon = Search().First(b => b.Model == DeviceModel.Element);
+            byte[] code = Encoding.ASCII.GetBytes("04301200").Concat(Enumerable.Range(0, 300).Select(i => (byte)i)).ToArray();
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, BeaconFirmwareTests.FirmwareFile("0430", DeviceModel.Element, 1, code));
+            BeaconFirmware firmware = new BeaconFirmware(path);
+            File.Delete(path);
+            Assert.False(firmware.CheckLicence(meltafenControl.ActiveDongle.Licence));
+
+            int after = CompletedCount;
+            meltafenControl.UpdateBeacon(beacon, firmware);
+            Completed<TaskBeaconUpdate>(after);
+            SwVersion version = beacon.Information.SwVersion;
+            Assert.Equal(new[] { 4, 30, 1200 }, new[] { version.Major, version.Minor, version.Build });
+        }
+
+        [Fact]
+        public void StartPictureDownloadCompletes()
+        {
+            Beacon beacon = Search().First(b => b.Model == DeviceModel.Pulse);
+            Bitmap image = new Bitmap(100, 84);
+            using (Graphics graphics = Graphics.FromImage(image))
+            {
+                graphics.Clear(Color.White);
+                graphics.FillRectangle(Brushes.Black, 10, 10, 30, 20);
+            }
+            BeaconPicture picture = new BeaconPicture(image);
+            Assert.Equal(BeaconPicture.Stati.Valid, picture.Status);
+
+            int after = CompletedCount;
+            meltafenControl.DownloadPicture(beacon, picture);
+            Completed<TaskBeaconPictureDownload>(after);
+            Assert.Equal(Beacon.LastActivities.PictureDownloadSuccess, beacon.LastActivity);
+        }
+
+        /// <summary>
+        /// An auto-configuration read from a .bac file as AutoConfigForm reads it; the settings
+        /// read back from the beacon are the file's.
+        /// </summary>
+        [Fact]
+        public void AutoConfigurationSettingsReadBack()
+        {
+            Beacon beacon = Search().Last(b => b.Model == DeviceModel.Pulse);
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "<AutoConfiguration><Device>"
+                + "<Identifier><SerialNumber>" + beacon.Information.SerialNumber + "</SerialNumber></Identifier>"
+                + "<Configuration><Owner>Auto owner</Owner><Language>Fre</Language><Profile>Advanced</Profile><InventoryNumber>AUTO-7</InventoryNumber></Configuration>"
+                + "</Device></AutoConfiguration>");
+            List<BeaconAutoConfiguration> autoConfigurations;
+            string failed;
+            Assert.True(BeaconConfig.ReadFromBacFile(path, meltafenControl.ActiveDongle, out autoConfigurations, out failed));
+            File.Delete(path);
+
+            int after = CompletedCount;
+            meltafenControl.BeaconAutoConfiguration(beacon, autoConfigurations.Single());
+            Completed<TaskBeaconAutoConfiguration>(after);
+
+            after = CompletedCount;
+            beacon.Configuration = null;
+            beacon.Information.Invalidate(BeaconInformation.DataSelectionInventoryNumber);
+            ReadNow(beacon);
+            Completed<TaskBeaconReadConfiguration>(after);
+            Assert.Equal("Auto owner", beacon.Configuration.Owner);
+            Assert.Equal(BeaconConfig.Languages.Fre, beacon.Configuration.Language);
+            Assert.Equal("AUTO-7", beacon.Information.InventoryNumber);
+        }
+
+        [Fact]
+        public void LicenceWriteIsAcknowledgedAndTheLicenceStaysUnknown()
+        {
+            int after = CompletedCount;
+            meltafenControl.WriteDongleInformation(Dongle.LicenceTypes.ServiceDongle);
+            Completed<TaskDongleWriteInformation>(after);
+
+            // Connecting again reads the dongle's information again.
+            after = CompletedCount;
+            Assert.True(meltafenControl.OpenCommunication());
+            Assert.Equal(Dongle.LicenceTypes.LicenceUnknown, Completed<TaskDongleReadInformation>(after).Licence);
         }
 
         [Fact]
