@@ -1022,10 +1022,12 @@ namespace TaldaLia.Control
                     {
                         // The MAC is read from the first four parameter bytes in machine byte
                         // order. Add indications are ignored unless Search is on, and unknown
-                        // models and MACs already in the list are skipped.
+                        // models, models the list's filter excludes and MACs already in the list
+                        // are skipped.
                         Beacon addedBeacon = new Beacon(BitConverter.ToUInt32(parameter, 0));
 
-                        if ((addedBeacon.Model != DeviceModel.Unknown) && activeBeaconList.Search(addedBeacon.MacAddr) == null)
+                        if ((addedBeacon.Model != DeviceModel.Unknown) && activeBeaconList.Search(addedBeacon.MacAddr) == null &&
+                            ((activeBeaconList.Filter == DeviceModel.Unknown) || (addedBeacon.Model == activeBeaconList.Filter)))
                         {
                             activeBeaconList.Add(addedBeacon);
                         }

@@ -1,7 +1,7 @@
 // Stand-in for a beacon (not attached here) in the simulated dongle's radio range: it answers the
 // NBVMON frames the program sends it over LLC from the state it keeps (parameters, versions,
-// battery, self test, mode, service and vital logs), and its bootloader takes firmware updates
-// and start pictures.
+// battery, self test, mode, service and vital logs), its bootloader takes firmware updates and
+// start pictures, and on the tester's adapter it answers the function test's hardware commands.
 using System;
 using System.Collections.Generic;
 
@@ -39,15 +39,34 @@ namespace DeviceStandIn
 
         private const byte Reset = 0x00;
         private const byte MemoryRead = 0x03;
+        private const byte SendContinuous = 0x05;
+        private const byte TransmitMode = 0x06;
+        private const byte ReceiveX = 0x0B;
+        private const byte ReceiveZ = 0x0D;
+        private const byte NormalOperation = 0x0F;
         private const byte ReadAdc = 0x12;
+        private const byte ReadPortBits = 0x13;
+        private const byte LcdIllumination = 0x14;
+        private const byte MakeTone = 0x15;
+        private const byte TxLed = 0x17;
+        private const byte CrashDump = 0x19;
+        private const byte AmbientLightDetector = 0x23;
+        private const byte ReadMagnitude = 0x26;
+        private const byte DisplayTest = 0x2A;
         private const byte ReadVoltage = 0x33;
+        private const byte AntennaTest = 0x36;
         private const byte ControlCommand = 0x39;
         private const byte GetVersion = 0x3E;
         private const byte GetBootloaderVersion = 0x3F;
+        private const byte TestGSensor = 0x41;
         private const byte ResetFlashData = 0x42;
         private const byte PrintServiceLog = 0x43;
+        private const byte AddServiceLog = 0x44;
         private const byte PrintVitalLog = 0x45;
         private const byte ActivateWlink = 0x47;
+        private const byte SelfTest = 0x48;
+        private const byte CalibrateCompass = 0x49;
+        private const byte StartupCompleted = 0x4A;
         private const byte WlinkMode = 0x4B;
 
         private const uint ControlSelfTestResult = 0xDF01;
@@ -62,6 +81,27 @@ namespace DeviceStandIn
         private const byte FlashSettings = 16;
 
         private const byte AdcBatteryVoltage = 1;
+        private const byte AdcAmbientBrightness = 6;
+
+        /// <summary>
+        /// Self-test bits the beacon sets from its battery: low below 10 %, empty below 5 %.
+        /// </summary>
+        private const uint SelfTestBatteryLow = 1;
+        private const uint SelfTestBatteryEmpty = 2;
+
+        /// <summary>
+        /// Input port bits (1 = released, switch contact open, earphone out): left and right
+        /// button, the switch's TX contact, the earphone sense, the switch's RX contact.
+        /// </summary>
+        public const byte PortIdle = 0x1F;
+        public const byte PortLeftPressed = 0x1E;
+        public const byte PortRightPressed = 0x1D;
+        public const byte PortSearch = 0x1B;
+        public const byte PortEarphonePlugged = 0x17;
+
+        private const uint TestModeParameter = 544;
+        private const uint CompassStateParameter = 0x0A02;
+        private const int ToneLengthMs = 300;
 
         public const byte ModeTransmitNormal = 3;
 
@@ -95,8 +135,34 @@ namespace DeviceStandIn
 
         public readonly uint MacAddress;
         public readonly string SerialNumber;
-        public bool PoweredOn = true;
+        public readonly bool IsPulse;
         public byte Mode = ModeTransmitNormal;
+
+        /// <summary>
+        /// The main switch: on (SEND or SEARCH) or off.
+        /// </summary>
+        public bool SwitchedOn = true;
+        /// <summary>
+        /// On the tester's adapter the batteries are out and the tester supplies the beacon.
+        /// </summary>
+        public bool OnAdapter;
+        private int supplyMillivolts;
+        /// <summary>
+        /// What the inputs read: buttons, switch, earphone plug (PortIdle = released, SEND, out).
+        /// </summary>
+        public byte PortBits = PortIdle;
+        public bool SensorCovered;
+
+        private readonly Devices devices;
+        private readonly uint hardwareFaults;
+        private bool lcdIllumination;
+        private bool txLed;
+        private bool displayPattern;
+        private bool sendContinuous;
+        private bool transmitting;
+        private int receiveAxis = -1;
+        private bool lightDetector;
+        private DateTime toneStart = DateTime.MinValue;
 
         private readonly ParameterTable parameters = new ParameterTable();
         private readonly List<byte[]> serviceLog = new List<byte[]>();
@@ -108,9 +174,7 @@ namespace DeviceStandIn
         private readonly byte bootloaderMajor = 3;
         private readonly byte bootloaderMinor = 4;
         private readonly byte controllerChip = 0x41;
-        private uint selfTest;
         private int batteryPercent;
-        private int batteryMillivolts;
         private bool accelerationTrace;
         private bool inBootloader;
         private List<byte> upgradeImage;
@@ -124,15 +188,17 @@ namespace DeviceStandIn
         /// A beacon made on the given day, switched on, in transmit mode, with a few service and
         /// vital log entries since then.
         /// </summary>
-        public SimulatedBeacon(uint macAddress, string serialNumber, string owner, int major, int minor, int build, DateTime made, int batteryPercent)
+        public SimulatedBeacon(Devices devices, uint macAddress, string serialNumber, string owner, int major, int minor, int build, DateTime made, int batteryPercent, uint hardwareFaults)
         {
+            this.devices = devices;
+            this.hardwareFaults = hardwareFaults;
             MacAddress = macAddress;
+            IsPulse = (macAddress & 0xFFF00000) == 0x4D000000;
             SerialNumber = serialNumber;
             this.major = major;
             this.minor = minor;
             this.build = build;
             this.batteryPercent = batteryPercent;
-            batteryMillivolts = 3000 + 6 * batteryPercent;
 
             parameters[1] = Bytes.Ascii(serialNumber, 10);
             parameters[2] = Bytes.Ascii("N" + serialNumber.Substring(1), 10);
@@ -144,7 +210,7 @@ namespace DeviceStandIn
             parameters[0x0221] = Bytes.UInt32BigEndian((uint)(DateTime.Today - made).TotalDays * 90);
             parameters[0x0223] = Bytes.UInt32BigEndian((uint)(DateTime.Today - made).TotalDays * 4);
             parameters[881] = Bytes.Ascii("INV" + serialNumber.Substring(serialNumber.Length - 4), 10);
-            parameters[0x0A02] = new byte[] { 1 };   // compass calibrated
+            parameters[CompassStateParameter] = new byte[] { 1 };   // compass calibrated
             SetFactorySettings();
             parameters[FirstOwnerParameter] = Bytes.Ascii(owner, OwnerLineLength);
 
@@ -153,6 +219,157 @@ namespace DeviceStandIn
                 AddServiceLogEntry(made.AddYears(year), 0, (ushort)(year * 5000 + 120), (ushort)(year * 3 + 1));
                 vitalLog.Add(Bytes.Concat(Bytes.UInt32LittleEndian((uint)(year * 900 + 60)),
                     Bytes.Concat(Bytes.UInt32LittleEndian((uint)(year * 40 + 2)), Bytes.UInt32LittleEndian((uint)(31 + year)))));
+            }
+        }
+
+        /// <summary>
+        /// Whether the beacon runs: on the adapter while the tester supplies it, else while it
+        /// is switched on and its batteries are not flat.
+        /// </summary>
+        public bool PoweredOn
+        {
+            get { return OnAdapter ? (supplyMillivolts > 0) : (SwitchedOn && (batteryPercent > 0)); }
+        }
+
+        /// <summary>
+        /// The voltage the beacon runs on: the tester's supply, or its batteries (3.0 V empty to
+        /// 3.6 V full).
+        /// </summary>
+        public int SupplyMillivolts
+        {
+            get { return OnAdapter ? supplyMillivolts : 3000 + 6 * batteryPercent; }
+        }
+
+        /// <summary>
+        /// Battery percentage as the beacon measures it; on the adapter from the tester's supply.
+        /// </summary>
+        private int BatteryPercent
+        {
+            get { return OnAdapter ? Math.Max(0, Math.Min(100, (supplyMillivolts - 2200) / 10)) : batteryPercent; }
+        }
+
+        /// <summary>
+        /// The self-test word: the beacon's hardware faults, and on batteries its battery state.
+        /// </summary>
+        private uint SelfTestValue
+        {
+            get
+            {
+                uint value = hardwareFaults;
+                if (!OnAdapter && (batteryPercent < 10))
+                {
+                    value |= SelfTestBatteryLow;
+                }
+                if (!OnAdapter && (batteryPercent < 5))
+                {
+                    value |= SelfTestBatteryEmpty;
+                }
+                return value;
+            }
+        }
+
+        /// <summary>
+        /// Current drawn from the tester, in mA: the beacon itself and what is switched on.
+        /// </summary>
+        public int SupplyCurrent
+        {
+            get
+            {
+                if (!PoweredOn)
+                {
+                    return 0;
+                }
+                return 6 + (lcdIllumination ? 12 : 0) + (txLed ? 4 : 0) + (displayPattern ? 1 : 0) + (sendContinuous ? 9 : 0) + ((receiveAxis >= 0) ? 3 : 0);
+            }
+        }
+
+        /// <summary>
+        /// The 457 kHz carrier in Hz while the beacon sends, else 0.
+        /// </summary>
+        public int TransmitFrequency
+        {
+            get { return (PoweredOn && !inBootloader && (transmitting || sendContinuous || (Mode == ModeTransmitNormal))) ? 456990 + (int)(MacAddress % 7) : 0; }
+        }
+
+        /// <summary>
+        /// True while a tone made with TC_MAKE_TONE sounds.
+        /// </summary>
+        public bool ToneSounding(DateTime now)
+        {
+            return now < toneStart.AddMilliseconds(ToneLengthMs);
+        }
+
+        public bool ToneStartedSince(DateTime time)
+        {
+            return toneStart > time;
+        }
+
+        public bool EarphonePlugged
+        {
+            get { return (PortBits & 0x08) == 0; }
+        }
+
+        /// <summary>
+        /// The tester sets the voltage it supplies on the adapter; a beacon that gets power
+        /// starts.
+        /// </summary>
+        public void Supply(int millivolts)
+        {
+            bool was = PoweredOn;
+            supplyMillivolts = millivolts;
+            PowerChanged(was);
+        }
+
+        public void PlaceOnAdapter(int millivolts)
+        {
+            bool was = PoweredOn;
+            OnAdapter = true;
+            supplyMillivolts = millivolts;
+            PowerChanged(was);
+        }
+
+        /// <summary>
+        /// Takes the beacon off the adapter; with batteries it runs on them (new ones are full).
+        /// </summary>
+        public void RemoveFromAdapter(bool newBatteries)
+        {
+            bool was = PoweredOn;
+            OnAdapter = false;
+            supplyMillivolts = 0;
+            if (newBatteries)
+            {
+                batteryPercent = 100;
+            }
+            PowerChanged(was);
+        }
+
+        public void SwitchTo(bool on)
+        {
+            bool was = PoweredOn;
+            SwitchedOn = on;
+            PowerChanged(was);
+        }
+
+        /// <summary>
+        /// A beacon that loses power forgets its test settings; one that gets power starts up and
+        /// reports that it has started.
+        /// </summary>
+        private void PowerChanged(bool wasPowered)
+        {
+            if (wasPowered && !PoweredOn)
+            {
+                lcdIllumination = false;
+                txLed = false;
+                displayPattern = false;
+                sendContinuous = false;
+                transmitting = false;
+                receiveAxis = -1;
+                lightDetector = false;
+            }
+            else if (!wasPowered && PoweredOn)
+            {
+                Restart();
+                devices.Dongle.Started(this, new Message(StartupCompleted).ToFrame(true));
             }
         }
 
@@ -373,7 +590,7 @@ namespace DeviceStandIn
                     }
                     break;
                 case ReadVoltage:
-                    replies.Add(new Message(ReadVoltage, (byte)batteryMillivolts, (byte)(batteryMillivolts >> 8), 0, 0, 0, 0, (byte)batteryPercent));
+                    replies.Add(new Message(ReadVoltage, (byte)SupplyMillivolts, (byte)(SupplyMillivolts >> 8), 0, 0, 0, 0, (byte)BatteryPercent));
                     break;
                 case ReadAdc:
                     replies.Add(Adc(request));
@@ -396,8 +613,64 @@ namespace DeviceStandIn
                     replies.Add(new Message(PrintVitalLog));
                     break;
                 case ActivateWlink:
-                case WlinkMode:
+                    // Asked to switch the device off at the end of a function test, the operator
+                    // has done so: nothing answers.
+                    if (devices.Tester.SwitchOffAsked(this))
+                    {
+                        SwitchTo(false);
+                        break;
+                    }
                     replies.Add(new Message(request.Command, p));
+                    break;
+                case WlinkMode:
+                case NormalOperation:
+                case SendContinuous:
+                case TransmitMode:
+                case LcdIllumination:
+                case TxLed:
+                case DisplayTest:
+                case AmbientLightDetector:
+                case MakeTone:
+                case AddServiceLog:
+                    replies.Add(Hardware(request));
+                    break;
+                case ReceiveX:
+                case ReceiveX + 1:
+                case ReceiveZ:
+                    receiveAxis = request.Command - ReceiveX;
+                    replies.Add(new Message(request.Command, p));
+                    break;
+                case ReadMagnitude:
+                    // The environment's noise on the receiving antenna, none when not receiving.
+                    int noise = (receiveAxis < 0) ? 0 : 28 + 3 * receiveAxis;
+                    replies.Add(new Message(ReadMagnitude, 0, 0, 0, 0, (byte)(noise - 4), 0, (byte)noise, 0));
+                    break;
+                case ReadPortBits:
+                    devices.Tester.PortWatched(this);
+                    replies.Add(new Message(ReadPortBits, 0, 0, 0, 0, PortBits));
+                    break;
+                case SelfTest:
+                    replies.Add(new Message(SelfTest, Bytes.Concat(new byte[4], Bytes.UInt32LittleEndian(SelfTestValue))));
+                    break;
+                case AntennaTest:
+                    // Receive levels of the three antennas, and the X antenna's transmit level,
+                    // which follows the supply voltage.
+                    int transmitLevel = SupplyMillivolts / 4;
+                    replies.Add(new Message(AntennaTest, 0, 0, 0, 0, 0xB0, 0x04, 0x9C, 0x04, 0x7E, 0x04, (byte)transmitLevel, (byte)(transmitLevel >> 8)));
+                    break;
+                case TestGSensor:
+                    // Lying in the adapter: gravity on Z (256 = 1 g), small offsets on X and Y.
+                    replies.Add(new Message(TestGSensor, 0, 0, 0, 0, 3, 0, 0xFE, 0xFF, 2, 1));
+                    break;
+                case CalibrateCompass:
+                    // Started, and done once the operator has turned the device round.
+                    replies.Add(new Message(CalibrateCompass, 0, 0, 0, 0, (byte)'1', (byte)'1'));
+                    parameters[CompassStateParameter] = new byte[] { 1 };
+                    replies.Add(new Message(CalibrateCompass, 0, 0, 0, 0, (byte)'0', (byte)'2'));
+                    break;
+                case CrashDump:
+                    // No crash recorded: only the closing entry of type 0.
+                    replies.Add(new Message(CrashDump, new byte[20]));
                     break;
                 case Reset:
                     Restart();
@@ -417,7 +690,7 @@ namespace DeviceStandIn
             switch (request.ParameterId)
             {
                 case ControlSelfTestResult:
-                    return new Message(ControlCommand, Bytes.UInt32LittleEndian(selfTest));
+                    return new Message(ControlCommand, Bytes.UInt32LittleEndian(SelfTestValue));
                 case ControlGetMode:
                     return new Message(ControlCommand, Bytes.UInt32LittleEndian(Mode));
                 case ControlSoftReset:
@@ -433,13 +706,84 @@ namespace DeviceStandIn
 
         private Message Adc(Message request)
         {
-            if ((request.Parameters.Length >= 5) && (request.Parameters[4] == AdcBatteryVoltage))
+            byte source = (request.Parameters.Length >= 5) ? request.Parameters[4] : (byte)0;
+            int value;
+            if (source == AdcBatteryVoltage)
             {
                 // The converter sees half the battery voltage against a 3.675 V reference.
-                int value = (int)(batteryMillivolts * 4096L / 7350);
-                return new Message(ReadAdc, 0, 0, 0, 0, (byte)value, (byte)(value >> 8));
+                value = (int)(SupplyMillivolts * 4096L / 7350);
             }
-            return new Message(Message.Error, request.Command);
+            else if (source == AdcAmbientBrightness)
+            {
+                // The room's light on the sensor, little when it is covered, none when it is off.
+                value = !lightDetector ? 0 : (SensorCovered ? 35 : devices.Tester.RoomLight + 200);
+            }
+            else
+            {
+                return new Message(Message.Error, request.Command);
+            }
+            return new Message(ReadAdc, 0, 0, 0, 0, (byte)value, (byte)(value >> 8));
+        }
+
+        /// <summary>
+        /// The switches the function test sets (the state is the last parameter byte, '0' or
+        /// '1'), tones, and entries it adds to the service log; each is echoed.
+        /// </summary>
+        private Message Hardware(Message request)
+        {
+            byte[] p = request.Parameters;
+            bool on = (p.Length >= 5) && (p[4] == '1');
+            switch (request.Command)
+            {
+                case NormalOperation:
+                    sendContinuous = false;
+                    transmitting = false;
+                    receiveAxis = -1;
+                    break;
+                case SendContinuous:
+                    sendContinuous = true;
+                    break;
+                case TransmitMode:
+                    transmitting = true;
+                    break;
+                case LcdIllumination:
+                    lcdIllumination = on;
+                    break;
+                case TxLed:
+                    txLed = on;
+                    break;
+                case DisplayTest:
+                    displayPattern = (p.Length >= 5) && (p[4] == '2');
+                    break;
+                case AmbientLightDetector:
+                    lightDetector = on;
+                    if (on)
+                    {
+                        devices.Tester.LightSensorWatched(this);
+                    }
+                    break;
+                case MakeTone:
+                    toneStart = DateTime.Now;
+                    break;
+                case AddServiceLog:
+                    if (p.Length >= 20)
+                    {
+                        byte[] entry = new byte[16];
+                        Array.Copy(p, 4, entry, 0, 16);
+                        serviceLog.Add(entry);
+                    }
+                    break;
+            }
+            return new Message(request.Command, p);
+        }
+
+        public bool TestModeDisabled
+        {
+            get
+            {
+                byte[] testMode;
+                return parameters.TryGetValue(TestModeParameter, out testMode) && (testMode.Length > 0) && (testMode[0] == 0);
+            }
         }
 
         private Message ClearFlash(Message request)

@@ -26,6 +26,7 @@ namespace DeviceStandIn
         private const byte DcUpdateFast = 0x0D;
 
         private const byte ResetDeviceDatabase = 0x4C;
+        private const byte WlinkMode = 0x4B;
         private const byte GetDongleVersion = 0xE5;
 
         private const uint BroadcastAddress = 0xFFFFFFFF;
@@ -46,6 +47,12 @@ namespace DeviceStandIn
         /// </summary>
         private readonly HashSet<uint> deviceDatabase = new HashSet<uint>();
         private readonly int startTicks = Environment.TickCount;
+        /// <summary>
+        /// After its device list is reset the dongle hears each beacon again with the beacon's
+        /// next W-Link frame, about a second later.
+        /// </summary>
+        private const int WlinkFrameIntervalMs = 1500;
+        private readonly System.Threading.Timer announceTimer;
 
         private byte mode = 1;
         private byte wlinkPower = 1;
@@ -59,6 +66,7 @@ namespace DeviceStandIn
         {
             this.devices = devices;
             Port = new Port(Receive);
+            announceTimer = new System.Threading.Timer(state => { lock (devices) { AnnounceBeacons(); } });
             parameters[1] = Bytes.Ascii(serialNumber, 10);
             parameters[4] = new byte[] { 0 };   // region Europe
             parameters[0x0211] = Bytes.Date(new DateTime(2027, 9, 1));
@@ -184,7 +192,11 @@ namespace DeviceStandIn
                 case ResetDeviceDatabase:
                     deviceDatabase.Clear();
                     SendMonitor(new Message(ResetDeviceDatabase, request.Parameters));
-                    AnnounceBeacons();
+                    announceTimer.Change(WlinkFrameIntervalMs, System.Threading.Timeout.Infinite);
+                    break;
+                case WlinkMode:
+                    // The region used for a while, as a beacon's W-Link mode: acknowledged.
+                    SendMonitor(new Message(WlinkMode, request.Parameters));
                     break;
                 default:
                     SendMonitor(new Message(Message.Error, request.Command));
@@ -223,13 +235,34 @@ namespace DeviceStandIn
             {
                 foreach (byte[] reply in target.Receive(payload[0], data))
                 {
-                    byte[] frame = new byte[28];
-                    frame[0] = reply[0];
-                    Bytes.UInt32BigEndian(macAddress).CopyTo(frame, 1);
-                    Array.Copy(reply, 1, frame, 5, 23);
-                    SendUsart(ProtocolLlc, frame);
+                    SendLlc(macAddress, reply);
                 }
             }
+        }
+
+        /// <summary>
+        /// A beacon that has started sends TC_STARTUP_COMPLETED (the frame given) and registers
+        /// with the dongle.
+        /// </summary>
+        public void Started(SimulatedBeacon beacon, byte[] startupCompleted)
+        {
+            SendLlc(beacon.MacAddress, Bytes.Concat(new byte[] { 0x00 }, startupCompleted));
+            if (deviceDatabase.Add(beacon.MacAddress))
+            {
+                SendDongleCommand(DcAddIndication, Bytes.UInt32LittleEndian(beacon.MacAddress));
+            }
+        }
+
+        /// <summary>
+        /// An LLC frame from a beacon: its type, the address, the 23 bytes after the type.
+        /// </summary>
+        private void SendLlc(uint macAddress, byte[] message)
+        {
+            byte[] frame = new byte[28];
+            frame[0] = message[0];
+            Bytes.UInt32BigEndian(macAddress).CopyTo(frame, 1);
+            Array.Copy(message, 1, frame, 5, 23);
+            SendUsart(ProtocolLlc, frame);
         }
 
         /// <summary>

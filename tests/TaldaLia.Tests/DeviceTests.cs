@@ -130,6 +130,21 @@ namespace TaldaLia.Tests
             Assert.All(beacons, beacon => Assert.InRange(beacon.Information.BatteryLevel, 1, 100));
         }
 
+        /// <summary>
+        /// With the list filtered to one model, search lists that model's beacons and the others'
+        /// announcements leave the link working.
+        /// </summary>
+        [Fact]
+        public void SearchWithAFilterListsOnlyThatModel()
+        {
+            meltafenControl.ActiveBeaconList.Filter = DeviceModel.Element;
+            meltafenControl.Search = true;
+            WaitFor(() => meltafenControl.ActiveBeaconList.Count == 1);
+            meltafenControl.Search = false;
+            WaitFor(() => meltafenControl.ActiveBeaconList.Single().Information.IsValid(BeaconInformation.DataSelectionSerialNumber));
+            Assert.Equal(DeviceModel.Element, meltafenControl.ActiveBeaconList.Single().Model);
+        }
+
         [Fact]
         public void OwnerProgrammedIntoABeaconReadsBack()
         {
@@ -259,6 +274,86 @@ namespace TaldaLia.Tests
             after = CompletedCount;
             Assert.True(meltafenControl.OpenCommunication());
             Assert.Equal(Dongle.LicenceTypes.LicenceUnknown, Completed<TaskDongleReadInformation>(after).Licence);
+        }
+
+        /// <summary>
+        /// A function test as the main window's Function test items start it, on a new
+        /// installation's limit sets, with the given device on the tester's adapter: Continue is
+        /// clicked where the test screen asks for it and its messages are answered; both screens
+        /// close once the test is over.
+        /// </summary>
+        private BeaconFunctionTestResult FunctionTest(FunctionTestForm.StartOptions option, string deviceOnAdapter)
+        {
+            File.Delete(Setup.PredefinesFilePath);
+            Program.Start();
+            Environment.SetEnvironmentVariable("DEVICE_STANDIN_ADAPTER", deviceOnAdapter);
+            BindingFlags privateMember = BindingFlags.NonPublic | BindingFlags.Instance;
+            DateTime deadline = DateTime.Now.AddMinutes(4);
+            try
+            {
+                using (FunctionTestForm form = new FunctionTestForm(meltafenControl, option))
+                using (System.Windows.Forms.Timer operatorTimer = new System.Windows.Forms.Timer())
+                {
+                    bool stepsShown = false;
+                    operatorTimer.Interval = 100;
+                    operatorTimer.Tick += (sender, e) =>
+                    {
+                        foreach (Form message in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                        {
+                            message.DialogResult = DialogResult.OK;
+                        }
+                        FunctionTestStepFormBNG steps = Application.OpenForms.OfType<FunctionTestStepFormBNG>().FirstOrDefault();
+                        if ((steps != null) && (DateTime.Now < deadline))
+                        {
+                            stepsShown = true;
+                            Button next = (Button)typeof(FunctionTestStepFormBNG).GetField("buttonContinue", privateMember).GetValue(steps);
+                            if (next.Visible && next.Enabled)
+                            {
+                                next.PerformClick();
+                            }
+                        }
+                        else if (steps != null)
+                        {
+                            steps.Close();
+                        }
+                        else if (stepsShown || (DateTime.Now > deadline))
+                        {
+                            form.Close();
+                        }
+                    };
+                    operatorTimer.Start();
+                    form.ShowDialog();
+                    return (BeaconFunctionTestResult)typeof(FunctionTestForm).GetField("beaconFunctionTestResult", privateMember).GetValue(form);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DEVICE_STANDIN_ADAPTER", null);
+            }
+        }
+
+        [Fact]
+        public void GoodDevicePassesTheFunctionTest()
+        {
+            BeaconFunctionTestResult result = FunctionTest(FunctionTestForm.StartOptions.Normal, "P240315001");
+            Assert.Equal(BeaconFunctionTestResult.TestResults.Passed, result.TestOverAllResult);
+            Assert.True(File.Exists(result.FileFullName));
+        }
+
+        [Fact]
+        public void FaultyDeviceFailsTheFunctionTestAtSelfTest()
+        {
+            BeaconFunctionTestResult result = FunctionTest(FunctionTestForm.StartOptions.Normal, "P240315002");
+            Assert.Equal(BeaconFunctionTestResult.TestResults.Failed, result.SelfTest);
+            Assert.Equal(BeaconFunctionTestResult.TestResults.Failed, result.TestOverAllResult);
+        }
+
+        [Fact]
+        public void TesterSelfTestPasses()
+        {
+            int after = CompletedCount;
+            meltafenControl.StartTesterSelftest();
+            Completed<TaskTesterSelftest>(after);
         }
 
         [Fact]
