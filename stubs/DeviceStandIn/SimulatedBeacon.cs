@@ -177,11 +177,8 @@ namespace DeviceStandIn
         private int batteryPercent;
         private bool accelerationTrace;
         private bool inBootloader;
-        private List<byte> upgradeImage;
-        private byte upgradeSequence;
-        private List<byte> pictureImage;
-        private int pictureLength;
-        private byte pictureSequence;
+        private Transfer upgradeImage;
+        private Transfer pictureImage;
         private byte[] startupPicture;
 
         /// <summary>
@@ -414,38 +411,19 @@ namespace DeviceStandIn
             switch (type)
             {
                 case TypeUpgradeStart:
-                    upgradeImage = new List<byte>();
-                    upgradeSequence = 0;
+                    upgradeImage = new Transfer(int.MaxValue);
                     byte[] version = Bytes.Ascii(major.ToString("00") + minor.ToString("00"), 4);
                     replies.Add(Loader(type + 1, data[0], LoaderOk, version[0], version[1], version[2], version[3], 0, (byte)hardwareIndex));
                     break;
                 case TypeUpgradeData:
-                    if (upgradeImage == null)
-                    {
-                        return;
-                    }
-                    if (data[0] == upgradeSequence)
-                    {
-                        for (int i = 1; i <= PacketDataLength; i++)
-                        {
-                            upgradeImage.Add(data[i]);
-                        }
-                        upgradeSequence++;
-                    }
-                    else if (data[0] != (byte)(upgradeSequence - 1))
-                    {
-                        upgradeImage = null;
-                        replies.Add(Loader(TypeUpgradeAbort, 1, 0x0F));
-                        return;
-                    }
-                    replies.Add(Loader(type + 1, 0, data[0]));
+                    TakePacket(ref upgradeImage, type, TypeUpgradeAbort, data, replies);
                     break;
                 case TypeUpgradeFinished:
                     if (upgradeImage == null)
                     {
                         return;
                     }
-                    byte[] image = upgradeImage.ToArray();
+                    byte[] image = upgradeImage.Data.ToArray();
                     uint size = Bytes.ReadUInt32BigEndian(data, 4);
                     if ((Bytes.Crc16(image, image.Length) != ((data[1] << 8) | data[2])) || (size > image.Length))
                     {
@@ -501,39 +479,19 @@ namespace DeviceStandIn
                 case TypeBinaryStart:
                     int length = (int)Bytes.ReadUInt32BigEndian(data, 3);
                     bool accepted = (data[1] == StartupImage) && (length > 0) && (length <= PictureMaxLength);
-                    pictureImage = accepted ? new List<byte>() : null;
-                    pictureLength = length;
-                    pictureSequence = 0;
+                    pictureImage = accepted ? new Transfer(length) : null;
                     replies.Add(Loader(type + 1, data[0], accepted ? LoaderOk : LoaderRefused));
                     break;
                 case TypeBinaryData:
-                    if (pictureImage == null)
-                    {
-                        return;
-                    }
-                    if (data[0] == pictureSequence)
-                    {
-                        for (int i = 1; (i <= PacketDataLength) && (pictureImage.Count < pictureLength); i++)
-                        {
-                            pictureImage.Add(data[i]);
-                        }
-                        pictureSequence++;
-                    }
-                    else if (data[0] != (byte)(pictureSequence - 1))
-                    {
-                        pictureImage = null;
-                        replies.Add(Loader(TypeBinaryAbort, 1, 0x0F));
-                        return;
-                    }
-                    replies.Add(Loader(type + 1, 0, data[0]));
+                    TakePacket(ref pictureImage, type, TypeBinaryAbort, data, replies);
                     break;
                 case TypeBinaryFinished:
                     if (pictureImage == null)
                     {
                         return;
                     }
-                    byte[] picture = pictureImage.ToArray();
-                    bool good = (picture.Length == pictureLength) && (Bytes.Crc16(picture, picture.Length) == ((data[1] << 8) | data[2]));
+                    byte[] picture = pictureImage.Data.ToArray();
+                    bool good = (picture.Length == pictureImage.Length) && (Bytes.Crc16(picture, picture.Length) == ((data[1] << 8) | data[2]));
                     if (good)
                     {
                         startupPicture = picture;
@@ -544,6 +502,60 @@ namespace DeviceStandIn
                 case TypeBinaryAbort:
                     pictureImage = null;
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Data received in packets of 22 bytes numbered by a sequence byte, up to a length.
+        /// </summary>
+        private class Transfer
+        {
+            public readonly List<byte> Data = new List<byte>();
+            public readonly int Length;
+            private byte sequence;
+
+            public Transfer(int length)
+            {
+                Length = length;
+            }
+
+            /// <summary>
+            /// Takes a packet [sequence][22 bytes]; the last packet again is taken as a repeat;
+            /// false for any other sequence number.
+            /// </summary>
+            public bool Take(byte[] packet)
+            {
+                if (packet[0] == sequence)
+                {
+                    for (int i = 1; (i <= PacketDataLength) && (Data.Count < Length); i++)
+                    {
+                        Data.Add(packet[i]);
+                    }
+                    sequence++;
+                    return true;
+                }
+                return packet[0] == (byte)(sequence - 1);
+            }
+        }
+
+        /// <summary>
+        /// A data packet of a transfer under way is acknowledged with its sequence number; one out
+        /// of sequence ends the transfer with an abort.
+        /// </summary>
+        private static void TakePacket(ref Transfer transfer, byte type, byte abortType, byte[] data, List<byte[]> replies)
+        {
+            if (transfer == null)
+            {
+                return;
+            }
+            if (transfer.Take(data))
+            {
+                replies.Add(Loader(type + 1, 0, data[0]));
+            }
+            else
+            {
+                transfer = null;
+                replies.Add(Loader(abortType, 1, 0x0F));
             }
         }
 

@@ -54,13 +54,16 @@ namespace DeviceStandIn
         private const int WlinkFrameIntervalMs = 1500;
         private readonly System.Threading.Timer announceTimer;
 
-        private byte mode = 1;
-        private byte wlinkPower = 1;
-        private byte wlinkMac = 0;
+        /// <summary>
+        /// The one-byte settings by the DC command that sets them: mode, W-Link power and MAC
+        /// (region), mode configuration, fast update.
+        /// </summary>
+        private readonly Dictionary<byte, byte> settings = new Dictionary<byte, byte>
+        {
+            { DcMode, 1 }, { DcWlinkPower, 1 }, { DcWlinkMac, 0 }, { DcModeConfig, 0 }, { DcUpdateFast, 0 }
+        };
         private uint wlinkChannel = 6;
         private byte wlinkFrequency = 1;
-        private byte modeConfig = 0;
-        private byte updateFast = 0;
 
         public SimulatedDongle(Devices devices, string serialNumber, string goldenDeviceSerialNumber)
         {
@@ -113,34 +116,22 @@ namespace DeviceStandIn
             switch (command)
             {
                 case DcMode:
-                    mode = first;
-                    SendDongleCommand(DcMode, mode);
-                    break;
                 case DcWlinkPower:
-                    wlinkPower = first;
-                    SendDongleCommand(DcWlinkPower, wlinkPower);
-                    break;
                 case DcWlinkMac:
-                    wlinkMac = first;
-                    SendDongleCommand(DcWlinkMac, wlinkMac);
+                case DcModeConfig:
+                case DcUpdateFast:
+                    settings[command] = first;
+                    SendDongleCommand(command, first);
                     break;
                 case DcWlinkChannel:
                     wlinkChannel = Bytes.ReadUInt32LittleEndian(payload, 1);
                     SendChannel();
                     break;
                 case DcGetStatus:
-                    SendDongleCommand(DcMode, mode);
-                    SendDongleCommand(DcWlinkPower, wlinkPower);
-                    SendDongleCommand(DcWlinkMac, wlinkMac);
+                    SendDongleCommand(DcMode, settings[DcMode]);
+                    SendDongleCommand(DcWlinkPower, settings[DcWlinkPower]);
+                    SendDongleCommand(DcWlinkMac, settings[DcWlinkMac]);
                     SendChannel();
-                    break;
-                case DcModeConfig:
-                    modeConfig = first;
-                    SendDongleCommand(DcModeConfig, modeConfig);
-                    break;
-                case DcUpdateFast:
-                    updateFast = first;
-                    SendDongleCommand(DcUpdateFast, updateFast);
                     break;
                 case DcModeRequest:
                     // Out of range or switched off: no answer.

@@ -248,16 +248,15 @@ namespace DeviceStandIn
         /// back to SEND, plug the earphone in and out (an Element has no left button and no
         /// earphone).
         /// </summary>
+        private static readonly byte[] pulsePortSteps = { SimulatedBeacon.PortIdle, SimulatedBeacon.PortLeftPressed, SimulatedBeacon.PortIdle,
+            SimulatedBeacon.PortIdle, SimulatedBeacon.PortRightPressed, SimulatedBeacon.PortIdle,
+            SimulatedBeacon.PortSearch, SimulatedBeacon.PortIdle, SimulatedBeacon.PortEarphonePlugged, SimulatedBeacon.PortIdle };
+        private static readonly byte[] elementPortSteps = { SimulatedBeacon.PortIdle, SimulatedBeacon.PortRightPressed, SimulatedBeacon.PortIdle,
+            SimulatedBeacon.PortSearch, SimulatedBeacon.PortIdle };
+
         private static byte[] PortSteps(SimulatedBeacon beacon)
         {
-            if (beacon.IsPulse)
-            {
-                return new[] { SimulatedBeacon.PortIdle, SimulatedBeacon.PortLeftPressed, SimulatedBeacon.PortIdle,
-                    SimulatedBeacon.PortIdle, SimulatedBeacon.PortRightPressed, SimulatedBeacon.PortIdle,
-                    SimulatedBeacon.PortSearch, SimulatedBeacon.PortIdle, SimulatedBeacon.PortEarphonePlugged, SimulatedBeacon.PortIdle };
-            }
-            return new[] { SimulatedBeacon.PortIdle, SimulatedBeacon.PortRightPressed, SimulatedBeacon.PortIdle,
-                SimulatedBeacon.PortSearch, SimulatedBeacon.PortIdle };
+            return beacon.IsPulse ? pulsePortSteps : elementPortSteps;
         }
 
         /// <summary>

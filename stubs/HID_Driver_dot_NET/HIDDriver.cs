@@ -70,9 +70,28 @@ namespace HID_Driver_dot_NET
         {
             get
             {
+                DeviceStandIn.Port port = StandInPort;
+                if (port != null)
+                {
+                    return port.DeviceConnected;
+                }
                 lock (streamLock)
                 {
-                    return (standIn != null) ? standIn.DeviceConnected : (stream != null);
+                    return stream != null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The simulated device this object opened, or null.
+        /// </summary>
+        private DeviceStandIn.Port StandInPort
+        {
+            get
+            {
+                lock (streamLock)
+                {
+                    return standIn;
                 }
             }
         }
@@ -138,19 +157,18 @@ namespace HID_Driver_dot_NET
         /// </summary>
         public byte[] Read(out uint bytesRead)
         {
-            bytesRead = 0;
-            HidStream current;
-            DeviceStandIn.Port port;
-            int length;
-            lock (streamLock)
-            {
-                port = standIn;
-                current = stream;
-                length = maxInputReportLength;
-            }
+            DeviceStandIn.Port port = StandInPort;
             if (port != null)
             {
                 return port.Read(out bytesRead);
+            }
+            bytesRead = 0;
+            HidStream current;
+            int length;
+            lock (streamLock)
+            {
+                current = stream;
+                length = maxInputReportLength;
             }
             if (current == null || length <= 0)
                 return new byte[0];
@@ -181,19 +199,18 @@ namespace HID_Driver_dot_NET
         /// </summary>
         public void Write(byte[] buffer)
         {
-            HidStream current;
-            DeviceStandIn.Port port;
-            int length;
-            lock (streamLock)
-            {
-                port = standIn;
-                current = stream;
-                length = maxOutputReportLength;
-            }
+            DeviceStandIn.Port port = StandInPort;
             if (port != null)
             {
                 port.Write(buffer);
                 return;
+            }
+            HidStream current;
+            int length;
+            lock (streamLock)
+            {
+                current = stream;
+                length = maxOutputReportLength;
             }
             if (current == null)
                 throw new InvalidOperationException("HID device is not connected.");
