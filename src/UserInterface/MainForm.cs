@@ -445,9 +445,22 @@ namespace TaldaLia.UserInterface
             menuItemFilterElement.Checked = (sender == menuItemFilterElement);
         }
 
+        /// <summary>
+        /// ConfigForm shows and programs the settings read from the devices: it opens only when
+        /// every selected device has them (a Pulse read once Search is off, or a virtual device).
+        /// </summary>
         private void menuItemConfigure_Click(object sender, EventArgs e)
         {
-            ShowFormForSelected(beaconList => new ConfigForm(meltafenControl, beaconList));
+            BeaconList beaconList = SelectedBeacons();
+            if (beaconList.Exists(beacon => beacon.Configuration == null))
+            {
+                MessageBox.Show(this, ml.ml_string(1255, "The settings of the selected devices have not been read. Only devices whose configuration the list shows can be configured."),
+                    ml.ml_string(128, "Error"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            else if (beaconList.Count > 0)
+            {
+                ShowForm(new ConfigForm(meltafenControl, beaconList));
+            }
         }
 
         private void menuItemService_Click(object sender, EventArgs e)

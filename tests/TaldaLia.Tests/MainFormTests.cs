@@ -181,10 +181,17 @@ namespace TaldaLia.Tests
         }
 
         [Fact]
-        public void ServiceDataNeedsADongleThatAnswered()
+        public void JobsThatCannotRunTellTheUser()
         {
+            // Service data needs a dongle that answered.
             Select(AddVirtualDevice());
             Assert.Equal("MessageBoxForm", TestSetup.Dialogs(() => Click("menuItemService")).Single().GetType().Name);
+
+            // Configure needs devices whose settings were read; this one has none.
+            Beacon beacon = new Beacon(0x4D00ABCD);
+            meltafenControl.ActiveBeaconList.Add(beacon);
+            Select(beacon);
+            Assert.Equal("MessageBoxForm", TestSetup.Dialogs(() => Click("menuItemConfigure")).Single().GetType().Name);
         }
 
         [Fact]
