@@ -256,9 +256,13 @@ namespace TaldaLia.Control
         {
             lock (beaconFunctionTestTaskList)
             {
-                foreach (TaskBeaconFunctionTestMELTAFEN taskFunctionTest in beaconFunctionTestTaskList)
+                foreach (object item in beaconFunctionTestTaskList)
                 {
-                    taskFunctionTest.Abort();
+                    TaskBeaconFunctionTestMELTAFEN taskFunctionTest = item as TaskBeaconFunctionTestMELTAFEN;
+                    if (taskFunctionTest != null)
+                    {
+                        taskFunctionTest.Abort();
+                    }
                 }
             }
         }
@@ -266,9 +270,13 @@ namespace TaldaLia.Control
         {
             lock (beaconFunctionTestTaskList)
             {
-                foreach (TaskBeaconFunctionTestBNG taskFunctionTest in beaconFunctionTestTaskList)
+                foreach (object item in beaconFunctionTestTaskList)
                 {
-                    taskFunctionTest.Abort();
+                    TaskBeaconFunctionTestBNG taskFunctionTest = item as TaskBeaconFunctionTestBNG;
+                    if (taskFunctionTest != null)
+                    {
+                        taskFunctionTest.Abort();
+                    }
                 }
             }
         }
@@ -859,6 +867,13 @@ namespace TaldaLia.Control
                     beaconFunctionTestTaskList.Remove(task);
                 }
             }
+            else if (e.Task.GetType() == typeof(TaskBeaconFunctionTestBNG))
+            {
+                lock (beaconFunctionTestTaskList)
+                {
+                    beaconFunctionTestTaskList.Remove(e.Task);
+                }
+            }
             else if (e.Task.GetType() == typeof(TaskDongleReadInformation))
             {
                 TaskDongleReadInformation task = (TaskDongleReadInformation)e.Task;
@@ -1064,12 +1079,15 @@ namespace TaldaLia.Control
                                 scheduler.Add(new TaskBeaconActivateWLink(beacon));
                             }
 
-                            beacon.TaskReadInformation.StartTime = (DateTime.Now).ToUniversalTime();
+                            if (beacon.TaskReadInformation != null)
+                            {
+                                beacon.TaskReadInformation.StartTime = (DateTime.Now).ToUniversalTime();
+                            }
                         }
 
                         // Leaving Startup brings the next information read forward to now, so the
                         // new mode's data is fetched at once.
-                        if ((beacon.Information.Mode == BeaconInformation.Modes.Startup) && (mode != BeaconInformation.Modes.Startup))
+                        if ((beacon.Information.Mode == BeaconInformation.Modes.Startup) && (mode != BeaconInformation.Modes.Startup) && (beacon.TaskReadInformation != null))
                         {
                             beacon.TaskReadInformation.StartTime = (DateTime.Now).ToUniversalTime();
                         }
