@@ -1211,7 +1211,7 @@ namespace TaldaLia.Device
                         html += "<td><font size=\"-1\">" + SearchMode.ToString() + "</font></td>";
                         break;
                 }
-                html += "<td><font size=\"-1\">" + MultiLang.ml.ml_string(382, "No") + "</font></td></tr>";
+                html += "<td><font size=\"-1\">" + (ShowMenuSearchMode ? MultiLang.ml.ml_string(381, "Yes") : MultiLang.ml.ml_string(382, "No")) + "</font></td></tr>";
             }
             if ((validSettings & DataSelectionPinPointAudio) != 0)
             {
