@@ -676,6 +676,11 @@ namespace TaldaLia.Device
             {
                 DeviceRxTime = information.DeviceRxTime;
             }
+
+            if ((DataSelectionDeviceCrashDumpList & dataSelection) == DataSelectionDeviceCrashDumpList)
+            {
+                CrashDumpList = information.CrashDumpList;
+            }
         }
 
         /// <summary>
