@@ -979,7 +979,14 @@ namespace TaldaLia.Device
         /// </summary>
         public object Clone()
         {
-            return this.MemberwiseClone();
+            BeaconList clone = new BeaconList(this.ManageBeaconIndices);
+            clone.filter = this.filter;
+            clone.beaconChangedDelegate = this.beaconChangedDelegate;
+            clone.ModifyEvent = this.ModifyEvent;
+            clone.AddEvent = this.AddEvent;
+            clone.RemoveEvent = this.RemoveEvent;
+            clone.AddRange(this);
+            return clone;
         }
     }
 }
