@@ -188,7 +188,7 @@ namespace TaldaLia.FTDI
                                 }
                                 else
                                 {
-                                    throw (new Exception("No Event receiver registered, ReceiveEvent FtdiDriver.receiveThread()"));
+                                    log.Warn("No Event receiver registered, ReceiveEvent FtdiDriver.receiveThread()");
                                 }
                             }
                         }
