@@ -77,8 +77,8 @@ namespace TaldaLia.HID
 
         public void Close()
         {
-            // Close acts only while DeviceConnected is true, and it stops both receive threads.
-            if (DeviceConnected == true)
+            // Close acts while DeviceConnected is true or a receive thread exists, and it stops both receive threads.
+            if (DeviceConnected == true || receiveThread != null || receiveThreadTester != null)
             {
                 DeviceConnected = false;
                 StopReceiveThread();
