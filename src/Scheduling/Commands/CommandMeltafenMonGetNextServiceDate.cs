@@ -65,7 +65,15 @@ namespace TaldaLia.Scheduling.Commands
                     int year = (int)(1000 * (parameter[8] - '0') + 100 * (parameter[9] - '0') + 10 * (parameter[10] - '0') + (parameter[11] - '0'));
 
                     // The DateTime constructor throws if the digits form an impossible date.
-                    beaconNextServiceDate = new System.DateTime(year, month, day);
+                    try
+                    {
+                        beaconNextServiceDate = new System.DateTime(year, month, day);
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                        commandResult = Result.ErrorResponse;
+                        break;
+                    }
 
                     commandResult = Result.Success;
                     break;
