@@ -72,7 +72,15 @@ namespace TaldaLia.Scheduling.Commands
 
             int year = (parameter[8] - 0x30) * 1000 + (parameter[9] - 0x30) * 100 + (parameter[10] - 0x30) * 10 + (parameter[11] - 0x30);
 
-            beaconWarrantyDate = new DateTime(year, month, day);
+            try
+            {
+                beaconWarrantyDate = new DateTime(year, month, day);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                commandResult = Result.ErrorResponse;
+                return true;
+            }
 
             commandResult = Result.Success;
 
