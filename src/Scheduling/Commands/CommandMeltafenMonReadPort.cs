@@ -102,7 +102,7 @@ namespace TaldaLia.Scheduling.Commands
         public bool EarphonePluged
         {
             // Tested against ioPortBits, not inputBits, so the mask applies to the single byte
-            // taken from parameter[5].
+            // taken from parameter[4].
             get { return (ioPortBits & IO_HS_SENS_MASK) == 0; }
         }
 
@@ -157,9 +157,9 @@ namespace TaldaLia.Scheduling.Commands
             }
             // The reply must hold at least 8 bytes; a shorter array throws
             // IndexOutOfRangeException here.
-            ioPortBits = parameter[5];
+            ioPortBits = parameter[4];
             // Bytes are little endian: for example 4=0x80, 5=0x0B, 6=0, 7=0 gives 0x00000B80.
-            // parameter[5] also feeds the UP, DOWN, CENTER and TX masks.
+            // parameter[5] feeds the UP, DOWN, CENTER and TX masks.
             inputBits = (int)(parameter[4] | (parameter[5]<<8)
                                            | (parameter[6]<<16) | (parameter[7]<<24));
             commandResult = Result.Success;
