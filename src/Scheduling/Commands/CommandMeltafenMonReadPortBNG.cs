@@ -64,7 +64,7 @@ namespace TaldaLia.Scheduling.Commands
         }
         public bool EarphonePluged
         {
-            // Bit 3 is tested against ioPortBits, which is reply byte 5, not against the low byte
+            // Bit 3 is tested against ioPortBits, which is reply byte 4, the low byte
             // of inputBits.
             get { return ((this.ioPortBits & IO_HS_SENS_MASK) == 0); }
         }
@@ -93,7 +93,7 @@ namespace TaldaLia.Scheduling.Commands
 
             if (meltafenMonCommand == MeltafenMonProtocol.NBVMON_COMMAND.TC_READ_PORT_BITS)
             {
-                this.ioPortBits = parameter[5];
+                this.ioPortBits = parameter[4];
                 // Bytes 4-7 are combined little-endian, e.g. 00 0E 00 00 gives 0x0E00, so bit 8
                 // (TX) is clear and bits 9-11 are set.
                 this.inputBits = parameter[4] | (parameter[5] << 8) | (parameter[6] << 16) | (parameter[7] << 24); 
