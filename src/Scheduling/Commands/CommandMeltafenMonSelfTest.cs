@@ -36,7 +36,7 @@ namespace TaldaLia.Scheduling.Commands
                 return true;
             }
 
-            // For a hardware-error reply, code 4 ends the command at once with Success and sets no
+            // For a hardware-error reply, code 4 ends the command at once with ErrorResponse and sets no
             // self-test result. The other codes drop through to be decoded like a self-test reply.
             if (meltafenMonCommand == MeltafenMonProtocol.NBVMON_COMMAND.TC_HW_ERROR)
             {
@@ -57,7 +57,7 @@ namespace TaldaLia.Scheduling.Commands
                         UInt16 us;
                         // The 16-bit value after the error code is read but not kept.
                         us = BitConverter.ToUInt16(parameter, 5);
-                        this.commandResult = Result.Success;
+                        this.commandResult = Result.ErrorResponse;
                         return true;
                     default:
                         break;
