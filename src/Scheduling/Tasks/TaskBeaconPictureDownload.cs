@@ -47,11 +47,13 @@ namespace TaldaLia.Scheduling.Tasks
 
             // Execute download of NEW image
             tempResult = ExecutePictureDownload();
+            if (tempResult != Result.Success)
+                return tempResult;
 
             // now switch to the NEW Image type
             CommandMeltafenMonSetStartupImage cmd = new CommandMeltafenMonSetStartupImage(Target.MacAddr, CommandMeltafenMonSetStartupImage.StartupImages.Image0);
-            // This runs even if the download failed, so the device is switched to Image0 either
-            // way. A failed switch returns its own result and hides the download result.
+            // This runs only after a successful download, so the device is switched to Image0
+            // only then. A failed switch returns its own result.
             r = ExecuteCommand(cmd);
             if (r != Result.Success)
                 return r;
