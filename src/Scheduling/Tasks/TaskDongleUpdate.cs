@@ -58,6 +58,11 @@ namespace TaldaLia.Scheduling.Tasks
                 res = ExecuteCommand(cmd, 1000, 1);
             }
 
+            if (res != Result.Success)
+            {
+                return res;
+            }
+
             codeSizePerMessage = cmd.CodeBytesPerMessage;
             flashStartAddress = cmd.FlashAreaStartAddress;
             // The image size from the header limits how far FirmwareCodeData is read.
@@ -142,7 +147,7 @@ namespace TaldaLia.Scheduling.Tasks
                 log.Info("Attached event received or timeout occured");
             }
 
-            return Result.Success;
+            return res;
         }
     }
 }
