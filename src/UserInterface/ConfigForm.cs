@@ -2706,24 +2706,28 @@ namespace TaldaLia.UserInterface
 
         /// <summary>
         /// Shows the prompt when it finds a checked CheckBox whose name ends in SetOnProgramming.
-        /// Only controls exactly three levels down are examined: the form, then a Panel, then a
-        /// Panel inside it.
+        /// The search covers the Panels and GroupBoxes below the form's Panels, and every control
+        /// nested inside them.
         /// </summary>
         private void ConfigForm_Closing(object sender, CancelEventArgs e)
         {
+            // Program closes the form with OK: its settings are written, not dropped.
+            if (this.DialogResult == DialogResult.OK)
+            {
+                return;
+            }
             foreach (Control control in this.Controls)
             {
                 if (control is Panel)
                 {
                     foreach (Control control2 in control.Controls)
                     {
-                        if (control2 is Panel)
+                        if ((control2 is Panel) || (control2 is GroupBox))
                         {
                             foreach (Control control3 in control2.Controls)
                             {
-                                // The name test compares the last 16 characters, the length of
-                                // "SetOnProgramming".
-                                if (((control3 is CheckBox) && (control3.Name.Substring(control3.Name.Length - "SetOnProgramming".Length) == "SetOnProgramming")) && ((CheckBox)control3).Checked)
+                                // The name test checks that the name ends in "SetOnProgramming".
+                                if (HasCheckedSetOnProgramming(control3))
                                 {
                                     // Cancel is set before asking, so any answer other than Yes
                                     // keeps the form open.
@@ -2739,6 +2743,22 @@ namespace TaldaLia.UserInterface
                     }
                 }
             }
+        }
+
+        private static bool HasCheckedSetOnProgramming(Control control)
+        {
+            if ((control is CheckBox) && control.Name.EndsWith("SetOnProgramming") && ((CheckBox)control).Checked)
+            {
+                return true;
+            }
+            foreach (Control child in control.Controls)
+            {
+                if (HasCheckedSetOnProgramming(child))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         protected override void Dispose(bool disposing)
