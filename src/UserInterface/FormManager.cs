@@ -86,13 +86,13 @@ namespace TaldaLia.UserInterface
                 // Correct provided position (depending on the provided window owner)
                 //  -> there can be a difference between last provided position and 
                 //     position provided in the string files
-                if ((form.Owner != null) && item.RelativeToOwner)
+                if ((this.FindListEntry(item.Owner) != null) && item.RelativeToOwner)
                 {
                     // Stored values are offsets from the owner. For example, owner at (100,50) and
                     // stored (20,30) gives (120,80). Setting Left/Top raises Move, which updates
                     // the entry.
-                    form.Left = form.Owner.Left + left;
-                    form.Top = form.Owner.Top + top;
+                    form.Left = item.Owner.Left + left;
+                    form.Top = item.Owner.Top + top;
                 }
                 else
                 {
