@@ -172,6 +172,9 @@ namespace TaldaLia.UserInterface {
             // aborted part could still advance the steps of a form that is already closing.
             // Cleanup is then started without a beacon and without a result object.
             this.meltafenControl.TaskCompletedEvent -= this.taskCompletedDelegate;
+            this.meltafenControl.ActiveBeaconList.AddEvent -= this.beaconListAddDelegate;
+            this.meltafenControl.ActiveBeaconList.RemoveEvent -= this.beaconListRemoveDelegate;
+            this.meltafenControl.ActiveBeaconList.ModifyEvent -= this.beaconListModifyDelegate;
             // The order of the calls is crucial! First send abort, then perform cleanup!
             this.meltafenControl.BeaconFunctionTestAbort();
             this.meltafenControl.BeaconFunctionTestStart(null, TaskBeaconFunctionTest.Parts.Cleanup, null);
