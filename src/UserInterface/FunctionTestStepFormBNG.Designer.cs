@@ -142,6 +142,9 @@ namespace TaldaLia.UserInterface
       }
 
       this.meltafenControl.TaskCompletedEvent -= taskCompletedDelegate;
+      meltafenControl.ActiveBeaconList.AddEvent -= beaconListAddDelegate;
+      meltafenControl.ActiveBeaconList.RemoveEvent -= beaconListRemoveDelegate;
+      meltafenControl.ActiveBeaconList.ModifyEvent -= beaconListModifyDelegate;
       this.meltafenControl.BeaconFunctionTestAbortBNG();
       meltafenControl.BeaconFunctionTestStart(null, TaskBeaconFunctionTestBNG.Parts.Cleanup, null);
     }
