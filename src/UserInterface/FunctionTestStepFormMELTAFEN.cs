@@ -232,6 +232,9 @@ namespace TaldaLia.UserInterface
             // Unsubscribe before aborting, so that a completion raised by the abort or by the
             // cleanup part no longer drives this wizard.
             meltafenControl.TaskCompletedEvent -= this.taskCompletedDelegate;
+            meltafenControl.ActiveBeaconList.AddEvent -= this.beaconListAddDelegate;
+            meltafenControl.ActiveBeaconList.RemoveEvent -= this.beaconListRemoveDelegate;
+            meltafenControl.ActiveBeaconList.ModifyEvent -= this.beaconListModifyDelegate;
 
             meltafenControl.BeaconFunctionTestAbortMELTAFEN();
 
