@@ -63,7 +63,15 @@ namespace TaldaLia.Scheduling.Commands
                     int year = (int)(1000 * (parameter[8] - '0') + 100 * (parameter[9] - '0') + 10 * (parameter[10] - '0') + (parameter[11] - '0'));
                     // The DateTime constructor throws if the digits form an impossible date, such
                     // as month 13.
-                    beaconManufactoringDate = new System.DateTime(year, month, day);
+                    try
+                    {
+                        beaconManufactoringDate = new System.DateTime(year, month, day);
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                        commandResult = Result.ErrorResponse;
+                        break;
+                    }
 
                     commandResult = Result.Success;
                     break;
