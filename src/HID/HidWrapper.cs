@@ -204,9 +204,7 @@ namespace TaldaLia.HID
                     }
                     else
                     {
-                        // An exception left unhandled on a thread ends the process under .NET's
-                        // default policy, so subscribe to DataReceived before calling Connect.
-                        throw new Exception("No Event receiver registered, ReceiveEvent FtdiDriver.receiveThread()");
+                        log.Warn("No Event receiver registered, ReceiveEvent FtdiDriver.receiveThread()");
                     }
                 }
 
@@ -247,7 +245,7 @@ namespace TaldaLia.HID
                         }
                         else
                         {
-                            throw new Exception("No Event receiver registered, ReceiveEvent FtdiDriver.receiveThread()");
+                            log.Warn("No Event receiver registered, ReceiveEvent FtdiDriver.receiveThread()");
                         }
                     }
                 }
