@@ -338,6 +338,8 @@ namespace TaldaLia.Tests
             BeaconFunctionTestResult result = FunctionTest(FunctionTestForm.StartOptions.Normal, "P240315001");
             Assert.Equal(BeaconFunctionTestResult.TestResults.Passed, result.TestOverAllResult);
             Assert.True(File.Exists(result.FileFullName));
+            // The finished test leaves nothing behind for the other kind's abort.
+            meltafenControl.BeaconFunctionTestAbortMELTAFEN();
         }
 
         [Fact]

@@ -73,6 +73,16 @@ namespace TaldaLia.Tests
             WaitFor(() => { lock (startedTasks) { return startedTasks.OfType<T>().Any(); } });
         }
 
+        /// <summary>
+        /// Runs the job and acts on the screen it opens as a user does, outside the dialog
+        /// helper's timer, so that a question the screen asks is answered with messageAnswer.
+        /// </summary>
+        private static List<Form> Operate(Action job, Action<Form> act, DialogResult messageAnswer)
+        {
+            return TestSetup.Dialogs(job, DialogResult.None, form => form.BeginInvoke((form.GetType().Name == "MessageBoxForm") ?
+                new Action(() => form.DialogResult = messageAnswer) : new Action(() => act(form))));
+        }
+
         private Beacon AddVirtualDevice()
         {
             Click("menuItemAddVirtualDevice");
@@ -175,9 +185,24 @@ namespace TaldaLia.Tests
         public void ConfigurationIsProgrammedIntoTheSelectedDevice()
         {
             Select(AddVirtualDevice());
-            TestSetup.Dialogs(() => Click("menuItemConfigure"), DialogResult.Cancel,
-                form => form.GetType().GetMethod("buttonProgram_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty }));
+            Action<Form, bool> changeOwner = (form, program) =>
+            {
+                ((CheckBox)form.Controls.Find("checkBoxOwnerSetOnProgramming", true)[0]).Checked = true;
+                if (program)
+                {
+                    ((Button)form.Controls.Find("buttonProgram", true)[0]).PerformClick();
+                }
+                else
+                {
+                    form.Close();
+                }
+            };
+            // Once programmed, the screen closes without asking.
+            Assert.Single(Operate(() => Click("menuItemConfigure"), form => changeOwner(form, true), DialogResult.Yes));
             WaitForTask<TaskBeaconWriteConfiguration>();
+
+            // A change that was not programmed is dropped only when the user says so.
+            Assert.Equal("MessageBoxForm", Operate(() => Click("menuItemConfigure"), form => changeOwner(form, false), DialogResult.Yes)[1].GetType().Name);
         }
 
         [Fact]
@@ -244,6 +269,20 @@ namespace TaldaLia.Tests
             LimitSetList saved = new LimitSetList();
             Assert.True(saved.Load(Setup.PredefinesFilePath));
             Assert.Equal(limitSet.SwVersion.ToString(), saved[0].SwVersion.ToString());
+
+            // With no limit sets, as when the file did not load, OK checks the entries all the same.
+            Setup.LimitSetList = new LimitSetList();
+            Assert.Equal("MessageBoxForm", Operate(() => Click("menuItemLimitEditor"), form =>
+            {
+                try
+                {
+                    form.GetType().GetMethod("buttonOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                }
+                finally
+                {
+                    form.Close();
+                }
+            }, DialogResult.OK)[1].GetType().Name);
         }
 
         [Fact]
