@@ -56,7 +56,7 @@ namespace TaldaLia.Scheduling.Commands
             return false;
 
             // Parameter Id
-            uint parameterId = 808;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.MOTION_NO_REVERT_B;
 
             
             if (parameter.Length < 4 ||

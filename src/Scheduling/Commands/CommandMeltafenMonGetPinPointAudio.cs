@@ -55,7 +55,7 @@ namespace TaldaLia.Scheduling.Commands
             return false;
 
             // Parameter
-            uint parameterId = 814;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.PINPOINT_AUDIO_B;
             
             
             if (parameter.Length < 4 ||

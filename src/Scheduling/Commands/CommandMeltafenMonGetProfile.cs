@@ -57,7 +57,7 @@ namespace TaldaLia.Scheduling.Commands
             return false;
 
             // Parameter
-            uint parameterId = 824;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.PROFILE;
             
             
             if (parameter.Length < 4 ||

@@ -57,7 +57,7 @@ namespace TaldaLia.Scheduling.Commands
             return false;
 
             // Parameter Id
-            uint parameterId = 806;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.REVERT_TIMEOUT;
             
             if (parameter.Length < 4 ||
                 ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterId) return false;

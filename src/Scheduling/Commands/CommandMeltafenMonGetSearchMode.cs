@@ -56,7 +56,7 @@ namespace TaldaLia.Scheduling.Commands
             return false;
 
             // Parameter
-            uint parameterId = 821;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.SEARCH_MODE;
             
             
             if (parameter.Length < 4 ||

@@ -59,7 +59,7 @@ namespace TaldaLia.Scheduling.Commands
             if (meltafenMonCommand != MeltafenMonProtocol.NBVMON_COMMAND.TC_PARAMETER_READ)
             return false;
 
-            uint parameterId = 1;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.SERIAL_NB;
             
             if (parameter.Length < 4 ||
                 ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterId) return false;

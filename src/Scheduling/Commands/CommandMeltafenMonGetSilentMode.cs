@@ -56,7 +56,7 @@ namespace TaldaLia.Scheduling.Commands
             return false;
 
 
-            uint parameterId = 833;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.SILENT_MODE_B;
             
             if (parameter.Length < 4 ||
                 ByteArrayHelper.ReadUInt32LittleEndian(parameter, 0) != parameterId) return false;

@@ -59,7 +59,7 @@ namespace TaldaLia.Scheduling.Commands
             return false;
 
             // Parameter
-            uint parameterId = 804;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.VITAL_INFO;
 
 
             if (parameter.Length < 4 ||

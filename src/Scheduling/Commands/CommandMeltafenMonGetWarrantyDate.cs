@@ -60,7 +60,7 @@ namespace TaldaLia.Scheduling.Commands
                 return false;
 
             // Parameter
-            uint parameterId = 528;
+            uint parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.WARRANTY_EXP_DATE;
 
 
             if (parameter.Length < 4 ||

@@ -56,7 +56,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 4;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.DEVICE_TYPE;
             // Only the low two ID bytes are compared. For ID 4 these are 0x04 and 0x00.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))
             {

@@ -52,7 +52,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 810;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.GROUP_TEST_MODE;
             // The reply must start with the same two ID bytes that were sent, 0x2A 0x03. Any other
             // reply is passed over.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))

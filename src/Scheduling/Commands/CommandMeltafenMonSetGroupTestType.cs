@@ -51,7 +51,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 548;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.GROUP_TEST_TYPE;
             // Only the two low ID bytes are checked, 0x24 and 0x02. A write reply for another
             // parameter is ignored.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))

@@ -51,7 +51,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 816;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.LANGUAGE;
             // The reply is accepted only if its first two bytes are 0x30 0x03. Anything else is
             // ignored and the command keeps waiting.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))

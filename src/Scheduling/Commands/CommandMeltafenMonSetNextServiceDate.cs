@@ -66,7 +66,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 529;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.NEXT_SERVICE_DATE;
             // The reply must echo ID bytes 0x11 0x02 to complete the command.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))
             {

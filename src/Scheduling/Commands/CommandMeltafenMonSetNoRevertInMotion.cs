@@ -51,7 +51,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 808;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.MOTION_NO_REVERT_B;
             // Only a write reply starting with 0x28 0x03 completes this command. Other write
             // replies are passed over.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))

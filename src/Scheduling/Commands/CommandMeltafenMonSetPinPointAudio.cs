@@ -50,7 +50,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 814;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.PINPOINT_AUDIO_B;
             // Acceptance needs ID bytes 0x2E 0x03 in the reply. A mismatch returns false, so the
             // command stays pending.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))

@@ -50,7 +50,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 812;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.PINPOINT_LOOK;
             // Only a write reply starting with 0x2C 0x03 counts as confirmation of this setting.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))
             {

@@ -50,7 +50,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 824;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.PROFILE;
             // The reply must start with 0x38 0x03. Any other parameter ID is ignored and the
             // command keeps waiting.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))

@@ -50,7 +50,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 530;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.RELEASE_TYPE;
             // Completion needs the reply ID bytes 0x12 0x02.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))
             {

@@ -51,7 +51,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 806;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.REVERT_TIMEOUT;
             // Only a write reply starting with 0x26 0x03 completes this command.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))
             {

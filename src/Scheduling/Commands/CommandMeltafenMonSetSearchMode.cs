@@ -51,7 +51,7 @@ namespace TaldaLia.Scheduling.Commands
             }
 
             // es kam das was erwartet wurde aus dem beacon?
-            UInt32 parameterId = 821;
+            UInt32 parameterId = (uint)MeltafenMonProtocol.READ_WRITE_PARAMETER.SEARCH_MODE;
             // The reply must echo ID bytes 0x35 0x03. Otherwise it is ignored and the command
             // keeps waiting.
             if (parameter[0] != (byte)parameterId || parameter[1] != (byte)(parameterId >> 8))
