@@ -11,7 +11,7 @@ namespace TaldaLia.Device
         private DateTime serviceDate;
         private BeaconSelfTestResult beaconSelfTestResult;
         private ushort testerID;
-        private ushort foo;
+        private ushort resetCount;
 
         public DateTime ServiceDate
         {
@@ -28,17 +28,17 @@ namespace TaldaLia.Device
             get { return testerID; }
         }
 
-        public ushort Foo
+        public ushort ResetCount
         {
-            get { return foo; }
+            get { return resetCount; }
         }
 
-        public BeaconServiceLog(DateTime serviceDate, BeaconSelfTestResult beaconSelfTestResult, ushort testerID, ushort foo)
+        public BeaconServiceLog(DateTime serviceDate, BeaconSelfTestResult beaconSelfTestResult, ushort testerID, ushort resetCount)
         {
             this.serviceDate = serviceDate;
             this.beaconSelfTestResult = beaconSelfTestResult;
             this.testerID = testerID;
-            this.foo = foo;
+            this.resetCount = resetCount;
         }
     }
 

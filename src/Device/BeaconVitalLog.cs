@@ -3,13 +3,13 @@ using System;
 namespace TaldaLia.Device
 {
     /// <summary>
-    /// Holds the burial time and vital time of one entry; foo is stored but is not exposed.
+    /// Holds the burial time and vital time of one entry; maxTemp is stored but is not exposed.
     /// </summary>
     public class BeaconVitalLog
     {
         private TimeSpan burialDuration;
         private TimeSpan vitalDuration;
-        private uint foo;
+        private uint maxTemp;
 
         public TimeSpan BurialDuration
         {
@@ -21,11 +21,11 @@ namespace TaldaLia.Device
             get { return vitalDuration; }
         }
 
-        public BeaconVitalLog(TimeSpan burialDuration, TimeSpan vitalDuration, uint foo)
+        public BeaconVitalLog(TimeSpan burialDuration, TimeSpan vitalDuration, uint maxTemp)
         {
             this.burialDuration = burialDuration;
             this.vitalDuration = vitalDuration;
-            this.foo = foo;
+            this.maxTemp = maxTemp;
         }
     }
 

@@ -16,7 +16,7 @@ namespace TaldaLia.Scheduling.Commands
         private DateTime serviceDate;
         private BeaconSelfTestResult beaconSelfTestResult;
         private UInt16 testerID;
-        private UInt16 foo;
+        private UInt16 resetCount;
 
         /// <summary>
         /// constructor.
@@ -25,20 +25,20 @@ namespace TaldaLia.Scheduling.Commands
         /// <param name="serviceDate">DateTime</param>
         /// <param name="beaconSelfTestResult">BeaconSelfTestResult</param>
         /// <param name="testerID">UInt16</param>
-        /// <param name="foo">UInt16</param>
-        public CommandMeltafenMonAddServiceLog(UInt32 macAdr, DateTime serviceDate, BeaconSelfTestResult beaconSelfTestResult, UInt16 testerID, UInt16 foo)
+        /// <param name="resetCount">UInt16</param>
+        public CommandMeltafenMonAddServiceLog(UInt32 macAdr, DateTime serviceDate, BeaconSelfTestResult beaconSelfTestResult, UInt16 testerID, UInt16 resetCount)
             : base(macAdr)
         {
             this.serviceDate = serviceDate;
             this.beaconSelfTestResult = beaconSelfTestResult;
             this.testerID = testerID;
-            this.foo = foo;
+            this.resetCount = resetCount;
         }
 
         protected override Result Send()
         {
             // Bytes 0..3 stay zero. Bytes 4..11 hold the date as ASCII digits DDMMYYYY; 12..15
-            // hold the self-test result; 16..17 hold testerID; 18..19 hold foo.
+            // hold the self-test result; 16..17 hold testerID; 18..19 hold resetCount.
             byte[] parameter = new byte[20];
 
             int dac = serviceDate.Day;
@@ -65,7 +65,7 @@ namespace TaldaLia.Scheduling.Commands
 
             BitConverter.GetBytes(this.testerID).CopyTo(parameter, 16);
 
-            BitConverter.GetBytes(this.foo).CopyTo(parameter, 18);
+            BitConverter.GetBytes(this.resetCount).CopyTo(parameter, 18);
 
             return base.SendMeltafenMon(ReceiverMacAdr, MeltafenMonProtocol.NBVMON_COMMAND.TC_ADD_SERVICE_LOG, parameter);
         }
