@@ -223,8 +223,7 @@ namespace TaldaLia.Control
         {
             // The self test runs against a new Beacon that is not in activeBeaconList. Its result
             // only reaches subscribers through TaskCompletedEvent.
-            Beacon tmp = new Beacon();
-            scheduler.Add(new TaskTesterSelftest(tmp));
+            scheduler.Add(new TaskTesterSelftest(new Beacon()));
         }
 
         public void BeaconFunctionTestStart(Beacon beacon, TaskBeaconFunctionTestMELTAFEN.Parts part, BeaconFunctionTestResult functionTestResult)

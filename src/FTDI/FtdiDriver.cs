@@ -179,7 +179,7 @@ namespace TaldaLia.FTDI
                                     {
                                         // Listener exceptions are logged and the loop keeps
                                         // polling.
-                                        ReceiveEvent((byte[])receiveBuffer, 0, (byte)bytesRead);
+                                        ReceiveEvent(receiveBuffer, 0, (byte)bytesRead);
                                     }
                                     catch (Exception e)
                                     {

@@ -43,20 +43,20 @@ namespace TaldaLia.Scheduling.Commands
 
             int dac = serviceDate.Day;
             // Day 7 gives '0','7'. Two digits always suffice because a day is never above 31.
-            parameter[4] = (byte)(dac / 10 + (int)'0');
-            parameter[5] = (byte)(dac % 10 + (int)'0');
+            parameter[4] = (byte)(dac / 10 + '0');
+            parameter[5] = (byte)(dac % 10 + '0');
 
             int mac = serviceDate.Month;
-            parameter[6] = (byte)(mac / 10 + (int)'0');
-            parameter[7] = (byte)(mac % 10 + (int)'0');
+            parameter[6] = (byte)(mac / 10 + '0');
+            parameter[7] = (byte)(mac % 10 + '0');
 
             int yac = serviceDate.Year;
             // Year 2024 gives '2','0','2','4'. A year above 9999 cannot occur in DateTime, so four
             // digits always fit.
-            parameter[8] = (byte)(yac / 1000 + (int)'0');
-            parameter[9] = (byte)((yac % 1000) / 100 + (int)'0');
-            parameter[10] = (byte)((yac % 100) / 10 + (int)'0');
-            parameter[11] = (byte)(yac % 10 + (int)'0');
+            parameter[8] = (byte)(yac / 1000 + '0');
+            parameter[9] = (byte)((yac % 1000) / 100 + '0');
+            parameter[10] = (byte)((yac % 100) / 10 + '0');
+            parameter[11] = (byte)(yac % 10 + '0');
 
             // BitConverter uses the host byte order, which is little-endian on the Windows
             // platforms this runs on. The self-test value is assumed to be 4 bytes wide to fill

@@ -58,9 +58,9 @@ namespace TaldaLia.Scheduling.Commands
                     }
 
                     /* read date */
-                    int day = (int)(10 * (parameter[4] - '0') + (parameter[5] - '0'));
-                    int month = (int)(10 * (parameter[6] - '0') + (parameter[7] - '0'));
-                    int year = (int)(1000 * (parameter[8] - '0') + 100 * (parameter[9] - '0') + 10 * (parameter[10] - '0') + (parameter[11] - '0'));
+                    int day = 10 * (parameter[4] - '0') + (parameter[5] - '0');
+                    int month = 10 * (parameter[6] - '0') + (parameter[7] - '0');
+                    int year = 1000 * (parameter[8] - '0') + 100 * (parameter[9] - '0') + 10 * (parameter[10] - '0') + (parameter[11] - '0');
                     // The DateTime constructor throws if the digits form an impossible date, such
                     // as month 13.
                     try

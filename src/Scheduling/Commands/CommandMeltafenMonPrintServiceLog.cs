@@ -55,9 +55,9 @@ namespace TaldaLia.Scheduling.Commands
                     // Date digits are ASCII characters, day at bytes 4-5, month at 6-7 and year at
                     // 8-11, e.g. "07","03","2015" gives 7 March 2015. Non-digit bytes or an
                     // impossible date make the DateTime constructor throw.
-                    int iDay = (int)((parameter[4] - '0') * 10 + (parameter[5] - '0'));
-                    int iMonth = (int)((parameter[6] - '0') * 10 + (parameter[7] - '0'));
-                    int iYear = (int)((parameter[8] - '0') * 1000 + (parameter[9] - '0') * 100 + (parameter[10] - '0') * 10 + (parameter[11] - '0'));
+                    int iDay = (parameter[4] - '0') * 10 + (parameter[5] - '0');
+                    int iMonth = (parameter[6] - '0') * 10 + (parameter[7] - '0');
+                    int iYear = (parameter[8] - '0') * 1000 + (parameter[9] - '0') * 100 + (parameter[10] - '0') * 10 + (parameter[11] - '0');
                     DateTime date = new DateTime(iYear, iMonth, iDay);
 
                     beaconSelfTestResult = new BeaconSelfTestResult(BitConverter.ToUInt32(parameter, 12));
