@@ -2706,8 +2706,7 @@ namespace TaldaLia.UserInterface
 
         /// <summary>
         /// Shows the prompt when it finds a checked CheckBox whose name ends in SetOnProgramming.
-        /// The search covers the Panels and GroupBoxes below the form's Panels, and every control
-        /// nested inside them.
+        /// The search covers every control on the form, however deep it is nested.
         /// </summary>
         private void ConfigForm_Closing(object sender, CancelEventArgs e)
         {
@@ -2716,31 +2715,13 @@ namespace TaldaLia.UserInterface
             {
                 return;
             }
-            foreach (Control control in this.Controls)
+            if (HasCheckedSetOnProgramming(this))
             {
-                if (control is Panel)
+                // Cancel is set before asking, so any answer other than Yes keeps the form open.
+                e.Cancel = true;
+                if (MessageBox.Show(MultiLang.ml.ml_string(0xa6, "Do you really want to cancel the modified settings?"), MultiLang.ml.ml_string(0xa7, "The settings have been modified"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    foreach (Control control2 in control.Controls)
-                    {
-                        if ((control2 is Panel) || (control2 is GroupBox))
-                        {
-                            foreach (Control control3 in control2.Controls)
-                            {
-                                // The name test checks that the name ends in "SetOnProgramming".
-                                if (HasCheckedSetOnProgramming(control3))
-                                {
-                                    // Cancel is set before asking, so any answer other than Yes
-                                    // keeps the form open.
-                                    e.Cancel = true;
-                                    if (MessageBox.Show(MultiLang.ml.ml_string(0xa6, "Do you really want to cancel the modified settings?"), MultiLang.ml.ml_string(0xa7, "The settings have been modified"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                                    {
-                                        e.Cancel = false;
-                                    }
-                                    return;
-                                }
-                            }
-                        }
-                    }
+                    e.Cancel = false;
                 }
             }
         }
