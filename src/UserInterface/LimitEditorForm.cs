@@ -62,7 +62,7 @@ namespace TaldaLia.UserInterface
 		{
 			// The current entries must be valid and stored before a new set is created, because
 			// the new set copies them.
-			if (!ApplyControlData2LimitSet(comboBoxLimitSet.SelectedIndex < 0 ? new LimitSet() : (LimitSet)comboBoxLimitSet.Items[comboBoxLimitSet.SelectedIndex]))
+			if (!ApplyControlData2LimitSet((LimitSet)comboBoxLimitSet.SelectedItem ?? new LimitSet()))
 			{
 				MessageBox.Show(MultiLang.ml.ml_string(361, "Some entered data is not valid. Please check all settings."), MultiLang.ml.ml_string(128, "Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
@@ -392,7 +392,7 @@ namespace TaldaLia.UserInterface
 		{
 			// Only valid data closes the dialog with OK. Otherwise the form stays open with the
 			// bad fields red.
-			if (ApplyControlData2LimitSet(comboBoxLimitSet.SelectedIndex < 0 ? new LimitSet() : (LimitSet)comboBoxLimitSet.Items[comboBoxLimitSet.SelectedIndex]))
+			if (ApplyControlData2LimitSet((LimitSet)comboBoxLimitSet.SelectedItem ?? new LimitSet()))
 			{
 				this.DialogResult = DialogResult.OK;
 				this.Close();
