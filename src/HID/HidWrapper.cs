@@ -77,7 +77,8 @@ namespace TaldaLia.HID
 
         public void Close()
         {
-            // Close acts while DeviceConnected is true or a receive thread exists, and it stops both receive threads.
+            // Close acts while DeviceConnected is true or a receive thread exists, and it stops both
+            // receive threads.
             if (DeviceConnected == true || receiveThread != null || receiveThreadTester != null)
             {
                 DeviceConnected = false;
