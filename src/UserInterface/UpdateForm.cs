@@ -983,14 +983,22 @@ namespace TaldaLia.UserInterface
                     updatedBeacon.Configuration = task.Configuration;
 
                     //Create Report
-                    string strPdfPath = UpdateForm.CreateUpdateReport(updatedBeacon);    // erstellen
-
-                    // Opens the PDF with the program associated with .pdf. The constructor
-                    // unchecks and disables this box for more than one device, so a batch never
-                    // opens one viewer per device.
-                    if (checkBoxOpenReport.Checked)
+                    try
                     {
-                        System.Diagnostics.Process.Start(strPdfPath);
+                        string strPdfPath = UpdateForm.CreateUpdateReport(updatedBeacon);    // erstellen
+
+                        // Opens the PDF with the program associated with .pdf. The constructor
+                        // unchecks and disables this box for more than one device, so a batch never
+                        // opens one viewer per device.
+                        if (checkBoxOpenReport.Checked)
+                        {
+                            System.Diagnostics.Process.Start(strPdfPath);
+                        }
+                    }
+                    // A report that cannot be written or opened is logged; the run goes on below.
+                    catch (Exception ex)
+                    {
+                        log.Error("Exception while creating the update report.", ex);
                     }
                 }
 

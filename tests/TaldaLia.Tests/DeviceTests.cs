@@ -192,7 +192,8 @@ namespace TaldaLia.Tests
 
         /// <summary>
         /// A firmware update as UpdateForm starts it, with a file in BeaconFirmware's format: the
-        /// beacon then reports the version of the image it received.
+        /// beacon then reports the version of the image it received, and the screen finishes the
+        /// run even when the report cannot be written for want of its logo.
         /// </summary>
         [Fact]
         public void UpdateToANewVersionReadsBack()
@@ -204,10 +205,26 @@ namespace TaldaLia.Tests
             BeaconFirmware firmware = new BeaconFirmware(path);
             File.Delete(path);
             Assert.False(firmware.CheckLicence(meltafenControl.ActiveDongle.Licence));
+            File.Delete(Path.Combine(Setup.ApplicationDataFolderPath, "zennebex_logo_new.png"));
 
-            int after = CompletedCount;
-            meltafenControl.UpdateBeacon(beacon, firmware);
-            Completed<TaskBeaconUpdate>(after);
+            BeaconList list = new BeaconList();
+            list.Add(beacon);
+            using (UpdateForm form = new UpdateForm(meltafenControl, list))
+            {
+                form.Show();
+                // The state Update sets behind the licence check.
+                FieldInfo status = typeof(UpdateForm).GetField("status", BindingFlags.NonPublic | BindingFlags.Instance);
+                status.SetValue(form, Enum.Parse(status.FieldType, "Running"));
+                int after = CompletedCount;
+                meltafenControl.UpdateBeacon(beacon, firmware);
+                Completed<TaskBeaconUpdate>(after);
+                for (int i = 0; (i < 100) && (status.GetValue(form).ToString() != "Finished"); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.Equal("Finished", status.GetValue(form).ToString());
+            }
             SwVersion version = beacon.Information.SwVersion;
             Assert.Equal(new[] { 4, 30, 1200 }, new[] { version.Major, version.Minor, version.Build });
         }
