@@ -52,6 +52,7 @@ namespace TaldaLia.Tests
         {
             for (int i = 0; (i < 1500) && !condition(); i++)
             {
+                Application.DoEvents();
                 Thread.Sleep(20);
             }
             Assert.True(condition());
@@ -218,12 +219,7 @@ namespace TaldaLia.Tests
                 int after = CompletedCount;
                 meltafenControl.UpdateBeacon(beacon, firmware);
                 Completed<TaskBeaconUpdate>(after);
-                for (int i = 0; (i < 100) && (status.GetValue(form).ToString() != "Finished"); i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-                Assert.Equal("Finished", status.GetValue(form).ToString());
+                WaitFor(() => status.GetValue(form).ToString() == "Finished");
             }
             SwVersion version = beacon.Information.SwVersion;
             Assert.Equal(new[] { 4, 30, 1200 }, new[] { version.Major, version.Minor, version.Build });
